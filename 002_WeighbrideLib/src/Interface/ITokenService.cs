@@ -1,0 +1,7 @@
+namespace WeighbrideLib.Interface
+{
+    public interface ITokenService
+    {
+        public Task<string> ReloadToken();
+    }
+}

@@ -1,0 +1,10 @@
+namespace WeighbrideLib.Model
+{
+    public enum MessageTypeEnum
+    {
+        Success,
+        Error,
+        Warning,
+        Information,
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LibCoreStandard.Web;
+
+namespace LibCoreStandard.Share
+{
+    /// <summary>
+    /// این کلامس برای کدهای امنیت استفاده می شود
+    /// </summary>
+    public class CaptchaControlAuto
+    {
+        private static readonly List<CapAcc> capAcc = new List<CapAcc>();
+
+        public CaptchaControlAuto()
+        {
+            var oldList = capAcc.Where(i => i.SetDate < DateTime.Now.AddMinutes(-1)).ToList();
+            foreach (var item in oldList)
+            {
+                capAcc.Remove(item);
+            }
+        }
+
+        /// <summary>
+        /// دارو برای رمز عکس ایجاد میکند
+        /// </summary>
+        public byte[] CaptchaMakerAutoAcc()
+        {
+            var texCap = new CapAcc();
+            var x = capAcc.FirstOrDefault(i => i.Question == texCap.Question);
+            if (x != null)
+                capAcc.Remove(x);
+
+            capAcc.Add(texCap);
+            return Captcha.CaptchaMaker(texCap.Question);
+        }
+
+        /// <summary>
+        /// این متد صحت متن کد امنیتی را چک می کند
+        /// </summary>
+        /// <param name="captchInputUser"></param>
+        /// <returns></returns>
+        public bool CorrectCheckCaptca(string captchInputUser)
+        {
+            var x = capAcc.FirstOrDefault(i => i.Question == captchInputUser);
+            if (x == null)
+                return false;
+
+            capAcc.Remove(x);
+            return true;
+        }
+    }
+
+    internal class CapAcc
+    {
+        private static int _id;
+        private string _question = string.Empty;
+        private DateTime _dateSet = DateTime.Now;
+
+        public CapAcc()
+        {
+            _id++;
+            _dateSet = DateTime.Now;
+            var stringBuilder = new System.Text.StringBuilder();
+            const string keystring = "012345679ABCDEFGHKMNPRSTWXYZ";
+            for (var i = 0; i <= 5; i++)
+            {
+                stringBuilder.Append(keystring[Captcha.SecureNext(keystring.Length)]);
+            }
+            _question = stringBuilder + _id.ToString();
+        }
+
+        public DateTime SetDate => _dateSet;
+
+        public string Question => _question;
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Report shape for exam forms that adds nothing to ExamForme.
+ */
+namespace SharedProjectWeighbridge;
+
+public class ExamFormeReport : ExamForme
+{
+   
+}
