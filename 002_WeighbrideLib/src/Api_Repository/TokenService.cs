@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System;
 using WeighbrideLib.Interface;
 using WeighbrideLib.Helper;
-using LibCoreStandard.MultyLanguage;
 
 namespace WeighbrideLib.Api_Repository
 {

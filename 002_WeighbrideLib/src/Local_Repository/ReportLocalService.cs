@@ -17,7 +17,6 @@ using LibCoreStandard.ObjHelper;
 using LibCoreStandard.Share;
 using LibraryDbWeighbridg.Worker;
 using SharedProjectWeighbridge;
-using WeighbrideLib.ClasHelper.ClasMessage;
 using WeighbrideLib.Interface;
 
 namespace WeighbrideLib.Local_Repository;

@@ -2,17 +2,6 @@ using System.Text.RegularExpressions;
 
 namespace LibCoreStandard.Share
 {
-    public enum PasswordScore
-    {
-        Blank = 0,
-        VeryWeak = 1,
-        Weak = 2,
-        Medium = 3,
-        Strong = 4,
-        VeryStrong = 5
-    }
-
-
     public static class PasswordAdvisor
     {
         public static PasswordScore CheckStrength(this string password)

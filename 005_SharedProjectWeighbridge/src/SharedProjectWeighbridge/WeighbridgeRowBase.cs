@@ -10,7 +10,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace SharedProjectWeighbridge;
 
-public class WeighbridgeRowBase
+public class WeighbridgeRowBase : IShareWeighBaseALl, IVehicleTraffic, IOnlyEmptytUs, IOnlyFillUs, IUsAllFill
 {
     /// <summary>
     /// NetWeightRemittance below has no Range check here, unlike in SubmitUnLoadingFill, so 0
