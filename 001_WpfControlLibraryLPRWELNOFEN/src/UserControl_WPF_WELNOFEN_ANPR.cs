@@ -463,9 +463,9 @@ namespace WpfControlLibraryLPR_WELNOFEN
                 // Picks the plate with the highest confidence; the frame is saved whether or not a
                 // plate was found.
                 var firtGret = Listcar.OrderByDescending(i => i.Confidence).FirstOrDefault();
-                // The file name comes from HelpercL using the shared counter; a failed save is
+                // The file name comes from HelpercL using this control's number; a failed save is
                 // ignored and the name is still put in the result.
-                string fileName = HelpercL.SaveImgePhat(_nuCame);
+                string fileName = HelpercL.SaveImgePhat(nuCame2Use);
                 try
                 {
                     _framLpr.Save(fileName);
@@ -560,7 +560,7 @@ namespace WpfControlLibraryLPR_WELNOFEN
                 return;
             try
             {
-                _npr =  new AnprTornetraCore(nuCame2Use);
+                _npr =  new AnprTornetraCore(_nuCame);
             }
             catch (Exception ex)
             {

@@ -12,6 +12,10 @@ public interface IExamReport
     public string NameUserSubmit { get; set; }
     public ExamNormal NormalVaue { get; set; }
     public string Unit { get; set; }
+    public int Id { get; set; }
+    public float ValueExame { get; set; }
+    public DateTime DateExame { get; set; }
+    public string DateFa { get; }
 
 }
 
