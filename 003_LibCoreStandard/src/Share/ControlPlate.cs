@@ -101,6 +101,7 @@ namespace LibCoreStandard.Share
                         }
                         break;
                     case 2:
+                        textPlate = t.ToString();
                         break;
                     default:
                         if (t.Length - 1 >= i)
@@ -322,7 +323,7 @@ namespace LibCoreStandard.Share
         public static string CodPlaetDConvert(this long codpl)
         {
             string s = codpl.ToString();
-            if (s.Length < 8)
+            if (s.Length < 9)
             {
                 return "????????";
             }
