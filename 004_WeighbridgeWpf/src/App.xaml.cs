@@ -14,7 +14,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Stimulsoft.Base;
 using Stimulsoft.Report;
-using Stimulsoft.Report.Dictionary;
 using System;
 using System.IO;
 using System.Net.Http;

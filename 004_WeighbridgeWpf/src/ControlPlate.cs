@@ -7,7 +7,6 @@
  * remaining methods validate a repaired plate, add or strip the direction marks used for display,
  * and measure how far apart two plates are.
  */
-using LibraryDbWeighbridg.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -381,18 +380,14 @@ namespace WeighbridgeWpf
 
 
         /// <summary>
-        /// Returns the MapCod of the OstanCodInit.MylistOstan entry whose Code equals the value. It
-        /// returns 0 for values outside 10 to 99, when the list is not loaded, or when no entry
-        /// matches.
+        /// Returns the map chart code PlatCityList holds for this region code. It returns 0 for
+        /// values outside 10 to 99 or when no entry matches.
         /// </summary>
         public static byte MapCod(this byte endPleat)
         {
-            if (endPleat < 10 || endPleat > 99 || OstanCodInit.MylistOstan == null)
+            if (endPleat < 10 || endPleat > 99)
                 return 0;
-            var temp = OstanCodInit.MylistOstan.FirstOrDefault(i => i.Code == endPleat);
-            if (temp == null)
-                return 0;
-            return temp.MapCod;
+            return (byte)LibCoreStandard.Share.PlatCityList.FindCodMapChartPlate(endPleat);
         }
 
         /// <summary>

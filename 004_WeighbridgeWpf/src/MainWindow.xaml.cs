@@ -11,6 +11,7 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
+using System.IO;
 using System.IO.Ports;
 using System.Text;
 using System.Windows;
@@ -30,7 +31,6 @@ using Stimulsoft.Report;
 using WeighbrideLib.Helper;
 using WeighbrideLib.Interface;
 using WeighbrideLib.Model;
-using WeighbridgeWpf.Server;
 using WeighbridgeWpf.Windows;
 using WeighbridgeWpf.Windows.General;
 using WeighbridgeWpf.Windows.TwoWay;
@@ -129,8 +129,8 @@ namespace WeighbridgeWpf
       }
       bgSerialPort.DoWork += BgSerialPort_DoWork;
       bgSerialPort.RunWorkerCompleted += BgSerialPort_RunWorkerCompleted;
-      // The user-management drawer entry is shown only to Admin and WeighbridgeAdmin roles.
-      if (TORNETRASettings.LoggedInUserRole != UserRole.Admin && TORNETRASettings.LoggedInUserRole != UserRole.WeighbridgeAdmin)
+      // The user-management drawer entry is shown only to Admin and Deputy roles.
+      if (TORNETRASettings.LoggedInUserRole != UserRole.Admin && TORNETRASettings.LoggedInUserRole != UserRole.Deputy)
       {
         btnUsers.Visibility = Visibility.Collapsed;
       }
@@ -225,7 +225,7 @@ namespace WeighbridgeWpf
         {
           TORNETRASettings.appSettings.WindowTop = Top;
         }
-        TORNETRASettings.appSettings.WindowState = WindowState;
+        TORNETRASettings.appSettings.WindowState = (WindowStateEnum)WindowState;
         TORNETRASettings.appSettings.IsDarkMode = TORNETRASettings.appSettings.IsDarkMode;
         // Null properties are left out of the JSON, so a missing value such as an unset serial
         // port is not written as an explicit null.
@@ -406,7 +406,7 @@ namespace WeighbridgeWpf
             _stiReport.Load(@"Report\LogOutRemittance.mrt");
             _stiReport.RegData("قبض بارگیری", printItem);
             break;
-          case WeighType.Twoway:
+          case WeighType.TowWay:
             _stiReport.Load(@"Report\TwowayRemittance.mrt");
             _stiReport.RegData("قبض دوطرفه", printItem);
             break;
@@ -437,7 +437,7 @@ namespace WeighbridgeWpf
         btnPrintReport.IsEnabled = true;
         if (!ReportCartableList.Any())
         {
-          ShowSnackbarMessage("داده ای برای پرینت وجود ندارد", MessageTypeEnum.Info);
+          ShowSnackbarMessage("داده ای برای پرینت وجود ندارد", MessageTypeEnum.Information);
           return;
         }
         // Select is deferred, so the rows are mapped to report models when Stimulsoft enumerates
@@ -1122,7 +1122,7 @@ namespace WeighbridgeWpf
         }
         Top = TORNETRASettings.appSettings.WindowTop;
         Left = TORNETRASettings.appSettings.WindowLeft;
-        WindowState = TORNETRASettings.appSettings.WindowState;
+        WindowState = (WindowState)TORNETRASettings.appSettings.WindowState;
         //serialPort
         try
         {
@@ -1173,7 +1173,7 @@ namespace WeighbridgeWpf
         case MessageTypeEnum.Warning:
           snackBarWarning.MessageQueue?.Enqueue((string)sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
           break;
-        case MessageTypeEnum.Info:
+        case MessageTypeEnum.Information:
           snackBarInfo.MessageQueue?.Enqueue((string)sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
           break;
         default:

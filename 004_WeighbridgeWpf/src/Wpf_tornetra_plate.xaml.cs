@@ -84,10 +84,10 @@ public partial class WPF_TORNETRA_Plate
             // Each slice is taken only if the string is long enough. For example "12ب34567" gives
             // "12", "ب", "345", "67" before conversion, while "12ب" keeps its first two parts and
             // gets the zero defaults for parts three and four.
-            var part_1 = p.Length >= 2 ? PersianDigit.ConvertNumerals(p.Substring(0, 2)) : "۰۰";
-            var part_2 = p.Length >= 3 ? PersianDigit.ConvertNumerals(p.Substring(2, 1)) : "?";
-            var part_3 = p.Length >= 6 ? PersianDigit.ConvertNumerals(p.Substring(3, 3)) : "۰۰۰";
-            var part_4 = p.Length >= 8 ? PersianDigit.ConvertNumerals(p.Substring(6, 2)) : "۰۰";
+            var part_1 = p.Length >= 2 ? ControlPlate.ToFaNumber(p.Substring(0, 2)) : "۰۰";
+            var part_2 = p.Length >= 3 ? ControlPlate.ToFaNumber(p.Substring(2, 1)) : "?";
+            var part_3 = p.Length >= 6 ? ControlPlate.ToFaNumber(p.Substring(3, 3)) : "۰۰۰";
+            var part_4 = p.Length >= 8 ? ControlPlate.ToFaNumber(p.Substring(6, 2)) : "۰۰";
             // Called from another thread, the assignment is sent to the UI thread with
             // Dispatcher.Invoke, which waits for it to finish; the WinForms MethodInvoker only
             // serves as the delegate type.
@@ -176,7 +176,7 @@ public partial class WPF_TORNETRA_Plate
 
     /// <summary>
     /// Puts focus back on a digit box whose length is wrong (2, 3 or 2 characters). If
-    /// PersianDigit.DeConvertNumerals throws on the box's text, it resets that box to converted
+    /// ControlPlate.ToEnglishNumber throws on the box's text, it resets that box to converted
     /// zeros and selects it for retyping.
     /// </summary>
     private void Validated(object sender)
@@ -196,22 +196,22 @@ public partial class WPF_TORNETRA_Plate
 
         try
         {
-            _ = PersianDigit.DeConvertNumerals(textBox.Text);
+            _ = ControlPlate.ToEnglishNumber(textBox.Text);
         }
         catch
         {
             // PleatPartTow has no default here; it only gets focus and selection.
             if (textBox == PleatPartOne)
             {
-                textBox.Text = PersianDigit.ConvertNumerals("00");
+                textBox.Text = ControlPlate.ToFaNumber("00");
             }
             else if (textBox == PleatPartThere)
             {
-                textBox.Text = PersianDigit.ConvertNumerals("000");
+                textBox.Text = ControlPlate.ToFaNumber("000");
             }
             else if (textBox == PleatPartFor)
             {
-                textBox.Text = PersianDigit.ConvertNumerals("00");
+                textBox.Text = ControlPlate.ToFaNumber("00");
             }
 
             textBox.Focus();

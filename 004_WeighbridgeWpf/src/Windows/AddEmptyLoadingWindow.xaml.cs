@@ -94,7 +94,7 @@ namespace WeighbridgeWpf.Windows
         {
             try
             {
-                // Admin, Manager and Empty roles may submit; Full, Wathcer and any other role get
+                // Admin, Deputy and Submit roles may submit; Expert, Report and any other role get
                 // the access warning before anything is changed.
                 if (!ValidateUserRole())
                 {
@@ -195,13 +195,13 @@ namespace WeighbridgeWpf.Windows
             {
                 case UserRole.Admin:
                     return true;
-                case UserRole.Manager:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.Empty:
+                case UserRole.Submit:
                     return true;
-                case UserRole.Full:
+                case UserRole.Expert:
                     return false;
-                case UserRole.Wathcer:
+                case UserRole.Report:
                     return false;
             }
 
@@ -223,7 +223,7 @@ namespace WeighbridgeWpf.Windows
                 var vehicle = await weightService.GetPlateLastData(txtFrontPlate.PlateText);
                 if (vehicle == null)
                 {
-                    TORNETRASettings.OnShowMessage("داده ای مربوط به شماره پلاک وارد شده یافت نشد", MessageTypeEnum.Info);
+                    TORNETRASettings.OnShowMessage("داده ای مربوط به شماره پلاک وارد شده یافت نشد", MessageTypeEnum.Information);
                     btnRetrieveData.IsEnabled = true;
                     return;
                 }

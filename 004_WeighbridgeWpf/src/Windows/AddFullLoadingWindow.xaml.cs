@@ -66,7 +66,7 @@ namespace WeighbridgeWpf.Windows
         {
             try
             {
-                // Admin, Manager and Empty roles pass; Full, Wathcer and any other role are
+                // Admin, Deputy and Submit roles pass; Expert, Report and any other role are
                 // refused before anything is sent.
                 if (!ValidateUserRole())
                 {
@@ -130,13 +130,13 @@ namespace WeighbridgeWpf.Windows
             {
                 case UserRole.Admin:
                     return true;
-                case UserRole.Manager:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.Empty:
+                case UserRole.Submit:
                     return true;
-                case UserRole.Full:
+                case UserRole.Expert:
                     return false;
-                case UserRole.Wathcer:
+                case UserRole.Report:
                     return false;
             }
 

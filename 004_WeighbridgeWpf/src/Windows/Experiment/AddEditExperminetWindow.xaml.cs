@@ -53,18 +53,19 @@ namespace WeighbridgeWpf.Windows.Experiment
             {
                 if (!ValidateUserRole())
                 {
-                    showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.warning);
+                    showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.Warning);
                     return;
                 }
                 if (!ValidateInputs()) return;
 
                 experiment.FkIdUser = TORNETRASettings.LoggedInUserId;
+                experiment.ValueExame = float.Parse(txtValue.Text);
                 // The unboxing cast works because SelectedValuePath is Key, and the dictionary's
                 // keys are ints. ValidateInputs has already made sure an item is selected.
                 experiment.FkIdExamFrome = (int)cmbTypeOfExperiment.SelectedValue;
                 await examineService.AddExperiment(experiment);
 
-                showMessage?.Invoke("ثبت آزمایش با موفقیت انجام شد", MessageTypeEnum.success);
+                showMessage?.Invoke("ثبت آزمایش با موفقیت انجام شد", MessageTypeEnum.Success);
 
                 // This runs only after the save succeeds. On any exception the window stays open,
                 // so the user can retry.
@@ -73,11 +74,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.warning);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.error);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Error);
             }
         }
 
@@ -89,12 +90,12 @@ namespace WeighbridgeWpf.Windows.Experiment
         {
             if (!float.TryParse(txtValue.Text, out _))
             {
-                showMessage?.Invoke("لطفا مقدار را با فرمت درست وارد کنید", MessageTypeEnum.warning);
+                showMessage?.Invoke("لطفا مقدار را با فرمت درست وارد کنید", MessageTypeEnum.Warning);
                 return false;
             }
             else if (cmbTypeOfExperiment.SelectedItem == null)
             {
-                showMessage?.Invoke("نوع آزمایش نمیتواند خالی باشد", MessageTypeEnum.error);
+                showMessage?.Invoke("نوع آزمایش نمیتواند خالی باشد", MessageTypeEnum.Error);
                 return false;
             }
 
@@ -102,22 +103,22 @@ namespace WeighbridgeWpf.Windows.Experiment
         }
 
         /// <summary>
-        /// Only the system, admin and serviceExpert roles may submit. Any other or unknown role is
+        /// Only the Admin, Deputy and Expert roles may submit. Any other or unknown role is
         /// refused.
         /// </summary>
         private bool ValidateUserRole()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case SharedProjectWeighbridge.UserRole.system:
+                case SharedProjectWeighbridge.UserRole.Admin:
                     return true;
-                case SharedProjectWeighbridge.UserRole.admin:
+                case SharedProjectWeighbridge.UserRole.Deputy:
                     return true;
-                case SharedProjectWeighbridge.UserRole.assistantClerk:
+                case SharedProjectWeighbridge.UserRole.Submit:
                     return false;
-                case SharedProjectWeighbridge.UserRole.serviceExpert:
+                case SharedProjectWeighbridge.UserRole.Expert:
                     return true;
-                case SharedProjectWeighbridge.UserRole.support:
+                case SharedProjectWeighbridge.UserRole.Report:
                     return false;
                 default:
                     return false;
@@ -141,11 +142,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.warning);
+                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.error);
+                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.Error);
             }
         }
 

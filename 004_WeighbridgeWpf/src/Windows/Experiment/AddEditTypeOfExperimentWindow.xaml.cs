@@ -42,6 +42,8 @@ namespace WeighbridgeWpf.Windows.Experiment
             if (isEdit)
             {
                 this.experimentType = experimentType;
+                txtMinValue.Text = experimentType.MinValue.ToString();
+                txtMaxValue.Text = experimentType.MaxValue.ToString();
             }
             // The bindings use UpdateSourceTrigger=PropertyChanged, so NameExam and Unit are
             // already up to date when submit is clicked.
@@ -59,20 +61,22 @@ namespace WeighbridgeWpf.Windows.Experiment
             {
                 if (!ValidateUserRole())
                 {
-                    showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.warning);
+                    showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.Warning);
                     return;
                 }
                 if (!ValidateInputs()) return;
+                experimentType.MinValue = float.Parse(txtMinValue.Text);
+                experimentType.MaxValue = float.Parse(txtMaxValue.Text);
 
                 if (!isEdit)
                 {
                     await examineService.AddTypeOfExperiment(experimentType);
-                    showMessage?.Invoke("ثبت نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.success);
+                    showMessage?.Invoke("ثبت نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.Success);
                 }
                 else
                 {
                     await examineService.EditTypeOfExperiment(experimentType, id);
-                    showMessage?.Invoke("ویرایش نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.success);
+                    showMessage?.Invoke("ویرایش نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.Success);
                 }
 
                 // The refresh and close happen only after a successful save. If the service
@@ -82,11 +86,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.warning);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.error);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Error);
             }
         }
 
@@ -98,17 +102,17 @@ namespace WeighbridgeWpf.Windows.Experiment
         {
             if (string.IsNullOrEmpty(experimentType.Unit))
             {
-                showMessage?.Invoke("واحد نمیتواند خالی باشد", MessageTypeEnum.warning);
+                showMessage?.Invoke("واحد نمیتواند خالی باشد", MessageTypeEnum.Warning);
                 return false;
             }
             else if (string.IsNullOrEmpty(experimentType.NameExam))
             {
-                showMessage?.Invoke("نام نوع آزمایش نمیتواند خالی باشد", MessageTypeEnum.warning);
+                showMessage?.Invoke("نام نوع آزمایش نمیتواند خالی باشد", MessageTypeEnum.Warning);
                 return false;
             }
             else if (!float.TryParse(txtMinValue.Text, out _) || !float.TryParse(txtMaxValue.Text, out _))
             {
-                showMessage?.Invoke("لطفا مقادیر حداقل و حداکثر را با فرمت درست وارد کنید", MessageTypeEnum.warning);
+                showMessage?.Invoke("لطفا مقادیر حداقل و حداکثر را با فرمت درست وارد کنید", MessageTypeEnum.Warning);
                 return false;
             }
 
@@ -116,21 +120,21 @@ namespace WeighbridgeWpf.Windows.Experiment
         }
 
         /// <summary>
-        /// Same rule as the other test windows: only system, admin and serviceExpert are allowed.
+        /// Same rule as the other test windows: only Admin, Deputy and Expert are allowed.
         /// </summary>
         private bool ValidateUserRole()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case SharedProjectWeighbridge.UserRole.system:
+                case SharedProjectWeighbridge.UserRole.Admin:
                     return true;
-                case SharedProjectWeighbridge.UserRole.admin:
+                case SharedProjectWeighbridge.UserRole.Deputy:
                     return true;
-                case SharedProjectWeighbridge.UserRole.assistantClerk:
+                case SharedProjectWeighbridge.UserRole.Submit:
                     return false;
-                case SharedProjectWeighbridge.UserRole.serviceExpert:
+                case SharedProjectWeighbridge.UserRole.Expert:
                     return true;
-                case SharedProjectWeighbridge.UserRole.support:
+                case SharedProjectWeighbridge.UserRole.Report:
                     return false;
                 default:
                     return false;

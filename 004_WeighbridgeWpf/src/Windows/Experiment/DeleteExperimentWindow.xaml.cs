@@ -50,7 +50,7 @@ namespace WeighbridgeWpf.Windows.Experiment
         {
             if (!ValidateUserRole())
             {
-                showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.warning);
+                showMessage?.Invoke("شما به این بخش دسترسی ندارید", MessageTypeEnum.Warning);
                 return;
             }
             try
@@ -60,14 +60,14 @@ namespace WeighbridgeWpf.Windows.Experiment
                 if (isExperimentType)
                 {
                     await examineService.DeleteTypeOfExperiment(id);
-                    showMessage?.Invoke("عملیات حذف نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.success);
+                    showMessage?.Invoke("عملیات حذف نوع آزمایش با موفقیت انجام شد", MessageTypeEnum.Success);
 
                     TORNETRASettings.OnUpdateTypeOfExperimentDatagrid();
                 }
                 else
                 {
                     await examineService.DeleteExperiment(id);
-                    showMessage?.Invoke("عملیات حذف آزمایش با موفقیت انجام شد", MessageTypeEnum.success);
+                    showMessage?.Invoke("عملیات حذف آزمایش با موفقیت انجام شد", MessageTypeEnum.Success);
 
                     TORNETRASettings.OnUpdateExperimentDatagrid();
                 }
@@ -77,30 +77,30 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.warning);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                showMessage?.Invoke(ex.Message, MessageTypeEnum.error);
+                showMessage?.Invoke(ex.Message, MessageTypeEnum.Error);
             }
         }
         /// <summary>
-        /// Deletion is allowed for the system, admin and serviceExpert roles. assistantClerk,
-        /// support and any unlisted role are refused.
+        /// Deletion is allowed for the Admin, Deputy and Expert roles. Submit,
+        /// Report and any unlisted role are refused.
         /// </summary>
         private bool ValidateUserRole()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case SharedProjectWeighbridge.UserRole.system:
+                case SharedProjectWeighbridge.UserRole.Admin:
                     return true;
-                case SharedProjectWeighbridge.UserRole.admin:
+                case SharedProjectWeighbridge.UserRole.Deputy:
                     return true;
-                case SharedProjectWeighbridge.UserRole.assistantClerk:
+                case SharedProjectWeighbridge.UserRole.Submit:
                     return false;
-                case SharedProjectWeighbridge.UserRole.serviceExpert:
+                case SharedProjectWeighbridge.UserRole.Expert:
                     return true;
-                case SharedProjectWeighbridge.UserRole.support:
+                case SharedProjectWeighbridge.UserRole.Report:
                     return false;
                 default:
                     return false;

@@ -114,11 +114,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.warning);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.error);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
             }
         }
 
@@ -152,39 +152,39 @@ namespace WeighbridgeWpf.Windows.Experiment
         /// Disables the button while submitting, and every exit path re-enables it: role denial,
         /// success and both catch blocks.
         /// </summary>
-        private void btnSubmitExpertOpinion_Click(object sender, RoutedEventArgs e)
+        private async void btnSubmitExpertOpinion_Click(object sender, RoutedEventArgs e)
         {
             try
             {
                 btnSubmitExpertOpinion.IsEnabled = false;
                 if (!ValidateUserRole())
                 {
-                    ShowSnackbarMessage("شما به این بخش دسترسی ندارید", MessageTypeEnum.warning);
+                    ShowSnackbarMessage("شما به این بخش دسترسی ندارید", MessageTypeEnum.Warning);
                     btnSubmitExpertOpinion.IsEnabled = true;
                     return;
                 }
                 // With rbUnset checked the verdict is null. Otherwise it is rbPass.IsChecked, so
                 // with rbNotPass checked false is sent.
-                examineService.UpdateExpertOpinion(new ExportOpinion()
+                await examineService.UpdateExpertOpinion(new ExportOpinion()
                 {
                     IdWeigh = documentId,
                     ExportDis = txtDescription.Text,
                     ExportExamTokFrejectNnotset = rbUnset.IsChecked.GetValueOrDefault() ? null : rbPass.IsChecked
                 });
 
-                ShowSnackbarMessage("نظر کارشناس با موفقیت ارسال شد", MessageTypeEnum.success);
+                ShowSnackbarMessage("نظر کارشناس با موفقیت ارسال شد", MessageTypeEnum.Success);
                 // Raises the shared cartable update with Guid.Empty after a successful submit.
                 TORNETRASettings.OnUpdateCartables(Guid.Empty);
                 btnSubmitExpertOpinion.IsEnabled = true;
             }
             catch (TornetraException ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.warning);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Warning);
                 btnSubmitExpertOpinion.IsEnabled = true;
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.error);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
                 btnSubmitExpertOpinion.IsEnabled = true;
             }
         }
@@ -197,7 +197,7 @@ namespace WeighbridgeWpf.Windows.Experiment
                 // An empty list shows an info message and stops before any report is built.
                 if (!experimentList.Any())
                 {
-                    ShowSnackbarMessage("داده ای برای پرینت وجود ندارد", MessageTypeEnum.info);
+                    ShowSnackbarMessage("داده ای برای پرینت وجود ندارد", MessageTypeEnum.Information);
                     btnPrintReport.IsEnabled = true;
                     return;
                 }
@@ -231,7 +231,7 @@ namespace WeighbridgeWpf.Windows.Experiment
             {
                 // The user gets a fixed message, while the full exception goes to the log under
                 // this method's name.
-                ShowSnackbarMessage("خطا در پرینت گزارش", MessageTypeEnum.error);
+                ShowSnackbarMessage("خطا در پرینت گزارش", MessageTypeEnum.Error);
                 LibCoreStandard.Share.LogSvave.WriteLog("ExperimentWindow/btnPrintReport_Click", ex);
                 btnPrintReport.IsEnabled = true;
             }
@@ -245,7 +245,7 @@ namespace WeighbridgeWpf.Windows.Experiment
 
         #region Methodes
         /// <summary>
-        /// Only Admin, AdminAffairs and Reporter may submit a verdict; Accountant, Expert and any
+        /// Only Admin, Deputy and Expert may submit a verdict; Submit, Report and any
         /// other role are refused.
         /// </summary>
         private bool ValidateUserRole()
@@ -253,10 +253,10 @@ namespace WeighbridgeWpf.Windows.Experiment
             return TORNETRASettings.LoggedInUserRole switch
             {
                 UserRole.Admin => true,
-                UserRole.AdminAffairs => true,
-                UserRole.Accountant => false,
-                UserRole.Reporter => true,
-                UserRole.Expert => false,
+                UserRole.Deputy => true,
+                UserRole.Submit => false,
+                UserRole.Expert => true,
+                UserRole.Report => false,
                 _ => false,
             };
         }
@@ -276,22 +276,22 @@ namespace WeighbridgeWpf.Windows.Experiment
 
             switch (messageType)
             {
-                case MessageTypeEnum.success:
+                case MessageTypeEnum.Success:
                     snackBarSuccess.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.error:
+                case MessageTypeEnum.Error:
                     snackBarError.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.warning:
+                case MessageTypeEnum.Warning:
                     snackBarWarning.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.info:
+                case MessageTypeEnum.Information:
                     snackBarInfo.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));

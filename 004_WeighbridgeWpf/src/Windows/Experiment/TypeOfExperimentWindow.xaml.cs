@@ -118,11 +118,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             }
             catch (TornetraException ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.warning);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Warning);
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.error);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
             }
         }
 
@@ -140,22 +140,22 @@ namespace WeighbridgeWpf.Windows.Experiment
 
             switch (messageType)
             {
-                case MessageTypeEnum.success:
+                case MessageTypeEnum.Success:
                     snackBarSuccess.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.error:
+                case MessageTypeEnum.Error:
                     snackBarError.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.warning:
+                case MessageTypeEnum.Warning:
                     snackBarWarning.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.info:
+                case MessageTypeEnum.Information:
                     snackBarInfo.MessageQueue?.Enqueue(
                         sender.ToString(),
                         null, null, null, false, true, TimeSpan.FromSeconds(3));

@@ -7,39 +7,29 @@
  */
 using System.IO.Ports;
 using System.Windows;
-using WeighbridgeWpf.Windows.Loading;
 using System.Windows.Controls.Primitives;
 using WeighbrideLib.Interface;
-using WeighbrideLib.Service;
-using WeighbrideLib.Functions;
-using WeighbrideLib.DAL;
 using System.Windows.Media.TextFormatting;
 using WeighbrideLib.Helper;
 using WeighbrideLib.Model;
-using WeighbrideLib.Model.ReportModel;
-using WeighbrideLib.Model.ResultModel;
 using System;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
-using WeighbrideLib.Model.ReportModel;
 using System.Printing;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using Microsoft.Extensions.DependencyInjection;
 using WeighbrideLib.Interface;
 using System.Windows.Controls;
-using WeighbrideLib.Service;
 using LibCoreStandard.ObjHelper;
 using WeighbrideLib.Helper;
 using WeighbrideLib.Model;
 using SharedProjectWeighbridge;
 using PersianDate.Standard;
-using static WeighbrideLib.Service.Result;
 using System.Runtime.CompilerServices;
 using WeighbridgeWpf.Windows.Unloading;
-using WeighbrideLib.Model.ReportModel;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using WeighbridgeWpf.Helper;
@@ -105,23 +95,23 @@ namespace WeighbridgeWpf.Windows.General
 
 
         /// <summary>
-        /// Only SuperAdmin, Admin and Supervisor may delete. User, Delegator and any other value,
+        /// Only Admin, Deputy and Submit may delete. Expert, Report and any other value,
         /// including a role added later, fall through to false.
         /// </summary>
         private bool ValidateUserRole()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case UserRole.SuperAdmin:
-                    return true;
                 case UserRole.Admin:
                     return true;
-                case UserRole.Supervisor:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.User:
-                    return false; // User is not allowed to delete
-                case UserRole.Delegator:
-                    return false; // Delegator is not allowed to delete
+                case UserRole.Submit:
+                    return true;
+                case UserRole.Expert:
+                    return false; // Expert is not allowed to delete
+                case UserRole.Report:
+                    return false; // Report is not allowed to delete
                 default:
                     return false;
             }

@@ -547,22 +547,22 @@ public partial class PhotoGalleryWindow : Window
 
         #region validation
         /// <summary>
-        /// Only SuperUser, Admin and operator1 may add photos; operator2, guest and any unlisted
+        /// Only Admin, Deputy and Submit may add photos; Expert, Report and any unlisted
         /// role get false.
         /// </summary>
         private bool ValidateUserRole()
     {
         switch (TORNETRASettings.LoggedInUserRole)
         {
-            case UserRole.SuperUser:
-                return true;
             case UserRole.Admin:
                 return true;
-            case UserRole.operator1:
+            case UserRole.Deputy:
                 return true;
-            case UserRole.operator2:
+            case UserRole.Submit:
+                return true;
+            case UserRole.Expert:
                 return false;
-            case UserRole.guest:
+            case UserRole.Report:
                 return false;
             default: return false;
         }
@@ -600,7 +600,7 @@ public partial class PhotoGalleryWindow : Window
                          true, TimeSpan.FromSeconds(3));
                 break;
 
-            case MessageTypeEnum.Info:
+            case MessageTypeEnum.Information:
                 snackBarInfo.MessageQueue?
                          .Enqueue((string)sender, null, null, null, false,
                          true, TimeSpan.FromSeconds(3));

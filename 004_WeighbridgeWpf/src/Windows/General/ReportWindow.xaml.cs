@@ -280,6 +280,7 @@ namespace WeighbridgeWpf.Windows.General
             // Blanks the combo texts too, because ValidateFilters reads them again on the next
             // submit and would otherwise restore the old values.
             cmbTypeOfDocument.Text = cmbTypeOfCar.Text = cmbProduct.Text = cmbStore.Text = cmbSender.Text = cmbProduct.Text = cmbReciever.Text = string.Empty;
+            txtPlate.PlateText = string.Empty;
             _pageIndex = 0;
             dgReport.ItemsSource = null;
             reportPaginatedList.Clear();
@@ -295,8 +296,7 @@ namespace WeighbridgeWpf.Windows.General
             try
             {
                 // Maps the selected row onto the Stimulsoft model. The expert-opinion field gets
-                // the first literal whenever ExportExamTokFrejectNnotset holds any value, and the
-                // second only when it is null.
+                // the first literal only when ExportExamTokFrejectNnotset is true.
                 StimulReportModel reportModel = new()
                 {
                     اختلاف_تناژ_بارنامه = selectedReport.DifNetWeight,
@@ -308,7 +308,7 @@ namespace WeighbridgeWpf.Windows.General
                     شماره_ترانزیت = selectedReport.TransitNumber,
                     شماره_حواله = selectedReport.RemittanceNumber,
                     شماره_سند = selectedReport.DucomentNumber,
-                    نظر_کارشناس = selectedReport.ExportExamTokFrejectNnotset.HasValue ? "تایید" : "عدم تایید",
+                    نظر_کارشناس = selectedReport.ExportExamTokFrejectNnotset == true ? "تایید" : "عدم تایید",
                     فرستنده = selectedReport.SenderName,
                     دو_رقم_اول_پلاک_جلو = selectedReport.P1,
                     حرف_پلاک_جلو = selectedReport.P2,
@@ -342,19 +342,19 @@ namespace WeighbridgeWpf.Windows.General
                 // data-source name. Other WeighType values load no template.
                 switch (selectedReport.TypeDocument)
                 {
-                    case WeighType.Login:
+                    case WeighType.Loading:
 
                         report.Load("Report\\LoginRemittance.mrt");
                         report.RegData("قبض تخلیه", reportModel);
                         break;
 
-                    case WeighType.LogOut:
+                    case WeighType.UnLoading:
 
                         report.Load("Report\\LogOutRemittance.mrt");
                         report.RegData("قبض بارگیری", reportModel);
                         break;
 
-                    case WeighType.Twoway:
+                    case WeighType.TowWay:
 
                         report.Load("Report\\TwowayRemittance.mrt");
                         report.RegData("قبض دوطرفه", reportModel);
@@ -384,10 +384,16 @@ namespace WeighbridgeWpf.Windows.General
 
         private void btnShowDocumentGallery_Click(object sender, RoutedEventArgs e)
         {
+            new PhotoGalleryWindow(weightService, selectedReport.Id).ShowDialog();
         }
 
         private void btnShowExperiments_Click(object sender, RoutedEventArgs e)
         {
+            new Experiment.ExperimentWindow(examineService, new ExportOpinion
+            {
+                ExportDis = selectedReport.ExportDis,
+                ExportExamTokFrejectNnotset = selectedReport.ExportExamTokFrejectNnotset
+            }, selectedReport.Id).ShowDialog();
         }
 
         private void btnShowDetails_Click(object sender, RoutedEventArgs e)
@@ -472,7 +478,7 @@ namespace WeighbridgeWpf.Windows.General
                     شماره_ترانزیت = i.TransitNumber,
                     شماره_حواله = i.RemittanceNumber,
                     شماره_سند = i.DucomentNumber,
-                    نظر_کارشناس = i.ExportExamTokFrejectNnotset.HasValue ? "تایید" : "عدم تایید",
+                    نظر_کارشناس = i.ExportExamTokFrejectNnotset == true ? "تایید" : "عدم تایید",
                     فرستنده = i.SenderName,
                     دو_رقم_اول_پلاک_جلو = i.P1,
                     حرف_پلاک_جلو = i.P2,
@@ -676,20 +682,20 @@ namespace WeighbridgeWpf.Windows.General
             switch (cmbTypeOfDocument.SelectedValue)
             {
                 case 0:
-                    filterReport.TypeDocument = WeighType.Login;
+                    filterReport.TypeDocument = WeighType.Loading;
                     break;
 
                 case 1:
-                    filterReport.TypeDocument = WeighType.LogOut;
+                    filterReport.TypeDocument = WeighType.UnLoading;
                     break;
 
                 case 2:
-                    filterReport.TypeDocument = WeighType.Twoway;
+                    filterReport.TypeDocument = WeighType.TowWay;
                     break;
 
-                // Key 254 maps to WeighType.Invalid.
+                // Key 254 maps to WeighType.All.
                 case 254:
-                    filterReport.TypeDocument = WeighType.Invalid;
+                    filterReport.TypeDocument = WeighType.All;
                     break;
             }
             // The combos are editable, so Text carries whatever was typed even if it is not in the
@@ -699,6 +705,7 @@ namespace WeighbridgeWpf.Windows.General
             filterReport.ReceiverName = cmbReciever.Text;
             filterReport.ProdouctName = cmbProduct.Text;
             filterReport.TypeCargoVehicle = cmbTypeOfCar.Text;
+            filterReport.PlateNumber = ControlPlate.ControlPleat(txtPlate.PlateText) ? txtPlate.PlateText : null;
         }
 
         #endregion normalReport

@@ -672,19 +672,19 @@ public partial class SettingsWindow : Window
     /// <returns>True if the user has the admin role, otherwise false.</returns>
     private bool ValidateUserRole()
     {
-        // Only مدیر_سیستم returns true. Every other listed role and any unlisted value fall to
+        // Only Admin returns true. Every other listed role and any unlisted value fall to
         // false, so a role added to UserRole is denied until a case for it is added here.
         switch (TORNETRASettings.LoggedInUserRole)
         {
-            case UserRole.مدیر_سیستم:
+            case UserRole.Admin:
                 return true;
-            case UserRole.کارشناس:
+            case UserRole.Deputy:
                 return false;
-            case UserRole.ناظر:
+            case UserRole.Submit:
                 return false;
-            case UserRole.ترازو:
+            case UserRole.Expert:
                 return false;
-            case UserRole.حسابدار:
+            case UserRole.Report:
                 return false;
             default:
                 return false;

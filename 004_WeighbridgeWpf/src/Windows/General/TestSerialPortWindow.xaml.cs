@@ -6,7 +6,6 @@
  * thread through the Dispatcher. The IsSerialPortBeingTested flag in TORNETRASettings is raised
  * before each run and lowered at the end of a run or when the window is closed.
  */
-using LibCoreStandard.Service;
 using LibCoreStandard.Share;
 using SharedProjectWeighbridge;
 using System;

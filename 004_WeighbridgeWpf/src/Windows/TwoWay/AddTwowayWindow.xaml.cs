@@ -10,14 +10,12 @@
 using LibCoreStandard.ObjHelper;
 using LibCoreStandard.Share;
 using MaterialDesignColors;
-using MaterialDesignColors.ColorManipulation;
 using MaterialDesignThemes.Wpf;
 using Mohsen.PersianDateControls;
 using Newtonsoft.Json;
 using PersianDate.Standard;
 using SharedProjectWeighbridge;
 using Stimulsoft.Report;
-using Stimulsoft.Report.Export;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
@@ -215,7 +213,7 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Fatal);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
                 btnSubmitTwowayloading.IsEnabled = true;
             }
         }
@@ -248,21 +246,21 @@ namespace WeighbridgeWpf.Windows.TwoWay
         }
 
         /// <summary>
-        /// Insert is allowed for SysAdmin, Admin and Scale; any other or unlisted role is refused.
+        /// Insert is allowed for Admin, Deputy and Submit; any other or unlisted role is refused.
         /// </summary>
         private bool ValidateUserRoleForInsert()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case UserRole.SysAdmin:
-                    return true;
                 case UserRole.Admin:
                     return true;
-                case UserRole.Scale:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.Export:
+                case UserRole.Submit:
+                    return true;
+                case UserRole.Expert:
                     return false;
-                case UserRole.Revenue:
+                case UserRole.Report:
                     return false;
                 default:
                     return false;
@@ -270,21 +268,21 @@ namespace WeighbridgeWpf.Windows.TwoWay
         }
 
         /// <summary>
-        /// Edit is allowed only for SysAdmin and Admin; Scale can insert but not edit.
+        /// Edit is allowed only for Admin and Deputy; Submit can insert but not edit.
         /// </summary>
         private bool ValidateUserRoleForEdit()
         {
             switch (TORNETRASettings.LoggedInUserRole)
             {
-                case UserRole.SysAdmin:
-                    return true;
                 case UserRole.Admin:
                     return true;
-                case UserRole.Scale:
+                case UserRole.Deputy:
+                    return true;
+                case UserRole.Submit:
                     return false;
-                case UserRole.Export:
+                case UserRole.Expert:
                     return false;
-                case UserRole.Revenue:
+                case UserRole.Report:
                     return false;
                 default:
                     return false;
@@ -341,7 +339,7 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Fatal);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
                 btnRetrieveData.IsEnabled = true;
             }
         }
@@ -390,7 +388,7 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Fatal);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
                 btnSuggestDocumentNumber.IsEnabled = true;
             }
         }
@@ -477,9 +475,9 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (Exception ex)
             {
-                // Any failure while loading or showing the report gives a generic Fatal snackbar,
+                // Any failure while loading or showing the report gives a generic Error snackbar,
                 // and the exception is written to the log with LogSvave.
-                ShowSnackbarMessage("خطا در پرینت قبض دو طرفه", MessageTypeEnum.Fatal);
+                ShowSnackbarMessage("خطا در پرینت قبض دو طرفه", MessageTypeEnum.Error);
                 LogSvave.WriteLog("AddTwowayWindow/PrintTwowayRemmitance", ex);
             }
         }
@@ -500,14 +498,14 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Fatal);
+                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
                 return null;
             }
         }
 
         /// <summary>
-        /// A null message is ignored. Fatal goes to the red snackBarError, while Warning and Error
-        /// both go to the orange snackBarWarning; Success and any other type are dropped. Each
+        /// A null message is ignored. Error goes to the red snackBarError and Warning to the orange
+        /// snackBarWarning; Success and any other type are dropped. Each
         /// message is not promoted, is never treated as a duplicate, so repeated identical messages
         /// all appear, and stays for 3 seconds.
         /// </summary>
@@ -516,11 +514,10 @@ namespace WeighbridgeWpf.Windows.TwoWay
             if (sender is null) return;
             switch (messageType)
             {
-                case MessageTypeEnum.Fatal:
+                case MessageTypeEnum.Error:
                     snackBarError.MessageQueue?.Enqueue(sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
                 case MessageTypeEnum.Warning:
-                case MessageTypeEnum.Error:
                     snackBarWarning.MessageQueue?.Enqueue(sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
                 default:

@@ -214,10 +214,10 @@ namespace WeighbridgeWpf.Windows.Unloading
                 // and data is registered.
                 Stimulsoft.Report.StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
                 // The path is relative, so it resolves against the process's current directory.
-                rpt.Load("Report\\LoginRemittance.mrt");
+                rpt.Load("Report\\LogOutRemittance.mrt");
                 // Registers the model under a named data source, then a second object carrying
                 // today's date converted with PersianDate.
-                rpt.RegData("قبض تخلیه", ds);
+                rpt.RegData("قبض بارگیری", ds);
                 rpt.RegData("تاریخ روز", new { تاریخ_روز = PersianDate.Standard.ConvertDate.ToFa(DateTime.Now, "B") });
                 rpt.Show();
             }
@@ -248,7 +248,7 @@ namespace WeighbridgeWpf.Windows.Unloading
             }
         }
         /// <summary>
-        /// Only Admin, Manager and Scales may submit; Trafic, Expert and any other role are
+        /// Only Admin, Deputy and Submit may submit; Expert, Report and any other role are
         /// refused.
         /// </summary>
         private bool ValidateUserRole()
@@ -257,13 +257,13 @@ namespace WeighbridgeWpf.Windows.Unloading
             {
                 case UserRole.Admin:
                     return true;
-                case UserRole.Manager:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.Scales:
+                case UserRole.Submit:
                     return true;
-                case UserRole.Trafic:
-                    return false;
                 case UserRole.Expert:
+                    return false;
+                case UserRole.Report:
                     return false;
                 default:
                     return false;

@@ -186,7 +186,7 @@ namespace WeighbridgeWpf.Windows.Unloading
             return true;
         }
         /// <summary>
-        /// Same rule as the empty-weight dialog: Admin, Manager and Scales may submit, and every
+        /// Same rule as the empty-weight dialog: Admin, Deputy and Submit may submit, and every
         /// other role is refused.
         /// </summary>
         private bool ValidateUserRole()
@@ -195,13 +195,13 @@ namespace WeighbridgeWpf.Windows.Unloading
             {
                 case UserRole.Admin:
                     return true;
-                case UserRole.Manager:
+                case UserRole.Deputy:
                     return true;
-                case UserRole.Scales:
+                case UserRole.Submit:
                     return true;
-                case UserRole.Trafic:
-                    return false;
                 case UserRole.Expert:
+                    return false;
+                case UserRole.Report:
                     return false;
                 default:
                     return false;
@@ -229,7 +229,7 @@ namespace WeighbridgeWpf.Windows.Unloading
                 var res = await weightService.GetPlateLastData(txtFrontPlate.PlateText);
                 if (res == null)
                 {
-                    TORNETRASettings.OnShowMessage("داده ای مربوط به شماره پلاک وارد شده یافت نشد", MessageTypeEnum.Info);
+                    TORNETRASettings.OnShowMessage("داده ای مربوط به شماره پلاک وارد شده یافت نشد", MessageTypeEnum.Information);
                     btnRetrieveData.IsEnabled = true;
                     return;
                 }

@@ -188,16 +188,16 @@ namespace WeighbridgeWpf.Windows.User
                 case UserRole.Admin:
                     comanduserTyp.Text = "  دسترسی به همه ی بخش های برنامه";
                     break;
-                case UserRole.User:
+                case UserRole.Deputy:
                     comanduserTyp.Text = "دسترسی به همه ی بخش های برنامه به غیر از تنظیمات";
                     break;
-                case UserRole.OnlyScale:
+                case UserRole.Submit:
                     comanduserTyp.Text = "دسترسی فقط ثبت های باسکول";
                     break;
-                case UserRole.LabEntry:
+                case UserRole.Expert:
                     comanduserTyp.Text = " دسترسی ثبت آزمایش ها";
                     break;
-                case UserRole.OnlyView:
+                case UserRole.Report:
                     comanduserTyp.Text = "فقط مشاهده گزارش های نرم افزار";
                     break;
                 default:

@@ -115,7 +115,7 @@ namespace WeighbridgeWpf.Windows.User
                 case MessageTypeEnum.Warning:
                     snackBarWarning.MessageQueue?.Enqueue((string)sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
-                case MessageTypeEnum.Info:
+                case MessageTypeEnum.Information:
                     snackBarInfo.MessageQueue?.Enqueue((string)sender, null, null, null, false, true, TimeSpan.FromSeconds(3));
                     break;
                 default:
