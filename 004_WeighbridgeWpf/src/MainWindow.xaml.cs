@@ -195,12 +195,16 @@ namespace WeighbridgeWpf
     }
 
     /// <summary>
-    /// Saves window geometry, theme and state to Setting.json next to the working directory, then
+    /// Stops listening to the shared events and the timer (a later login opens a new window), saves
+    /// window geometry, theme and state to Setting.json next to the working directory, then
     /// asks the serial worker to stop; a save failure is reported and logged but does not block
     /// closing.
     /// </summary>
     private void Window_Closing(object sender, CancelEventArgs e)
     {
+      TORNETRASettings.showMessage -= ShowSnackbarMessage;
+      TORNETRASettings.updateCartables -= UpdateAllCartables;
+      timer.Stop();
       try
       {
         // Each value is checked for NaN and skipped if it is NaN, so the previously saved value is
@@ -1074,11 +1078,11 @@ namespace WeighbridgeWpf
       }
       catch (TornetraException ex)
       {
-        ShowSnackbarMessage(ex.Message, MessageTypeEnum.Success);
+        ShowSnackbarMessage(ex.Message, MessageTypeEnum.Warning);
       }
       catch (Exception ex)
       {
-        ShowSnackbarMessage("در دریافت لیست های پایه نرم افزار مشکلی پیش آمده", MessageTypeEnum.Success);
+        ShowSnackbarMessage("در دریافت لیست های پایه نرم افزار مشکلی پیش آمده", MessageTypeEnum.Error);
         LogSvave.WriteLog("FillAppLists", ex);
       }
     }

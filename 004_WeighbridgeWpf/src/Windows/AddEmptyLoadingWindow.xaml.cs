@@ -139,7 +139,7 @@ namespace WeighbridgeWpf.Windows
                 {
                     await weightService.EditEmptyLoading(emptyLoading, loadId);
                     TORNETRASettings.OnShowMessage("ویرایش بارگیری خالی با موفقیت انجام شد" , MessageTypeEnum.Success);
-                    TORNETRASettings.OnUpdateCartables(loadId);
+                    TORNETRASettings.OnUpdateCartables(Guid.Empty);
                 }
                 Close();
             }

@@ -256,7 +256,7 @@ public partial class PhotoGalleryWindow : Window
                 var imageId = await weightService.AddImageToDocument(new RelatedImgAdd()
                 {
                     IdWeigh = documentId,
-                    Name = openFileDialog.FileName,
+                    Name = openFileDialog.SafeFileName,
                     Pic = File.ReadAllBytes(openFileDialog.FileName),
                     AutoAdd = false,
                 });

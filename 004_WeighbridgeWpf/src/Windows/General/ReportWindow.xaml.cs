@@ -148,6 +148,7 @@ namespace WeighbridgeWpf.Windows.General
         }
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender) return;
             // Requeries the exam report whenever this event fires while the exam tab is selected,
             // so switching to that tab reloads it for the current exam dates.
             if (examReportTabItem.IsSelected)
@@ -403,6 +404,8 @@ namespace WeighbridgeWpf.Windows.General
             new DetailsWindow(new DetailsModel()
             {
                 PlateNumberBack = selectedReport.PlateNumberBack,
+                DocumentNumber = selectedReport.DucomentNumber,
+                MobileNumber = selectedReport.MobileNumber,
                 Description = selectedReport.Discripton,
                 DriverName = selectedReport.NameDriver,
                 DriverNationalCode = selectedReport.NationalCodeDriver,
@@ -462,6 +465,7 @@ namespace WeighbridgeWpf.Windows.General
                 if (!WeightReport.Any())
                 {
                     ShowSnackbarMessage("داده ای برای نمایش پرینت در این تاریخ موجود نیست", MessageTypeEnum.Information);
+                    btnPrintReport.IsEnabled = true;
                     return;
                 }
 
@@ -883,6 +887,7 @@ namespace WeighbridgeWpf.Windows.General
                 if (!examReportList.Any())
                 {
                     ShowSnackbarMessage("داده ای برای پرینت یافت نشد", MessageTypeEnum.Information);
+                    btnPrintExamReport.IsEnabled = true;
                     return;
                 }
 
