@@ -15,13 +15,20 @@ public class DatabaseFixture
     {
         File.Delete(Path.Combine(AppContext.BaseDirectory, "weighbridge-tests.db"));
         ClassMigrate.MigrateDb();
+        WaitFor(() => new ClassUser().LoginUser(new UserLoginModel { Username = "root", Password = RootPassword }).GetAwaiter().GetResult());
+    }
+
+    /// <summary>
+    /// Retries the attempt until it succeeds, for up to a minute, for what starts in the background.
+    /// </summary>
+    internal static T WaitFor<T>(Func<T> attempt)
+    {
         var deadline = DateTime.Now.AddSeconds(60);
         while (true)
         {
             try
             {
-                new ClassUser().LoginUser(new UserLoginModel { Username = "root", Password = RootPassword }).GetAwaiter().GetResult();
-                return;
+                return attempt();
             }
             catch (Exception) when (DateTime.Now < deadline)
             {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -31,19 +30,7 @@ public class WeighbridgeApiHost
         listener.Stop();
         var entryPoint = Assembly.Load("WeighbridgeApi").EntryPoint;
         new Thread(() => entryPoint.Invoke(null, [new[] { "--urls", TORNETRASettings.WeighBridgeApiBaseUrl }])) { IsBackground = true }.Start();
-        var deadline = DateTime.Now.AddSeconds(60);
-        while (true)
-        {
-            try
-            {
-                RootToken = Login("root", DatabaseFixture.RootPassword).GetAwaiter().GetResult().Token;
-                return;
-            }
-            catch (Exception) when (DateTime.Now < deadline)
-            {
-                Thread.Sleep(200);
-            }
-        }
+        RootToken = DatabaseFixture.WaitFor(() => Login("root", DatabaseFixture.RootPassword).GetAwaiter().GetResult().Token);
     }
 
     public Task<UserLoginResponseModel> Login(string user, string password) =>
@@ -132,13 +119,10 @@ public class NetworkTests : IClassFixture<WeighbridgeApiHost>
         Assert.Contains("N9Farm", await report.GetSenderReciverList());
         Assert.Contains("N9Tipper", await report.GetCarTypesList());
 
-        using var bitmap = new Bitmap(3, 3);
-        using var png = new MemoryStream();
-        bitmap.Save(png, ImageFormat.Png);
-        var image = await weight.AddImageToDocument(new RelatedImgAdd { IdWeigh = twoway, Name = "N9 photo", Pic = png.ToArray() });
+        var image = await weight.AddImageToDocument(new RelatedImgAdd { IdWeigh = twoway, Name = "N9 photo", Pic = LocalReportTests.Png() });
         Assert.Equal([image], await weight.GetDocumentImages(twoway).ToListAsync());
         using (var back = new Bitmap(new MemoryStream(await weight.GetDocumentImageById(image))))
-            Assert.Equal(3, back.Width);
+            Assert.Equal(4, back.Width);
         await weight.RemoveDocumentImage(image);
         Assert.Empty(await weight.GetDocumentImages(twoway).ToListAsync());
 
