@@ -149,7 +149,7 @@ namespace WeighbridgeWpf
         //مخفی سازی
         GridLpr.Visibility = Visibility.Collapsed;
         topANPr.Height = new System.Windows.GridLength(0, GridUnitType.Star);
-        butonAnpr.Height = new System.Windows.GridLength(1, GridUnitType.Auto);
+        butonAnpr.Height = new System.Windows.GridLength(1, GridUnitType.Star);
       }
     }
 

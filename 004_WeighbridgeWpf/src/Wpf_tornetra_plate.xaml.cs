@@ -471,7 +471,7 @@ public partial class WPF_TORNETRA_Plate
                 case 'ی':
                     PleatPartTow.Text = "ی";
                     break;
-                case 'C':
+                case 'C' when Keyboard.Modifiers.HasFlag(ModifierKeys.Shift):
                 case 'ژ':
                     PleatPartTow.Text = "ژ";
                     break;
@@ -480,7 +480,7 @@ public partial class WPF_TORNETRA_Plate
                 case 'ث':
                     PleatPartTow.Text = "ث";
                     break;
-                case 'c':
+                case 'C':
                 case 'ز':
                     PleatPartTow.Text = "ز";
                     break;

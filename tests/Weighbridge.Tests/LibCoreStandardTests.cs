@@ -1,5 +1,8 @@
+using System.Buffers.Binary;
 using System.Drawing;
 using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
 using LibCoreStandard.Attribute;
 using LibCoreStandard.ObjHelper;
 using LibCoreStandard.Share;
@@ -252,5 +255,22 @@ public class LibCoreStandardTests
         {
             Directory.Delete(dir, true);
         }
+    }
+
+    [Fact]
+    public async Task GetNetworkTimeReadsTheServerTransmitTime()
+    {
+        using var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 123));
+        var answer = Task.Run(async () =>
+        {
+            var request = await server.ReceiveAsync();
+            var reply = new byte[48];
+            var seconds = (DateTime.UtcNow - new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            BinaryPrimitives.WriteUInt32BigEndian(reply.AsSpan(40), (uint)seconds);
+            await server.SendAsync(reply, request.RemoteEndPoint);
+        });
+        var time = CallNtpServer.GetNetworkTime("127.0.0.1");
+        await answer;
+        Assert.InRange((DateTime.Now - time).TotalSeconds, -2, 2);
     }
 }

@@ -100,7 +100,7 @@ public class LocalWeightTests
 
         var last = await weight.GetPlateLastData("T1LAST");
         Assert.Equal(("Driver T1LAST", "Tipper"), (last.NameDriver, last.TypeCargoVehicle));
-        Assert.Null((await weight.GetPlateLastData("T1NONE")).NameDriver);
+        Assert.Null(await weight.GetPlateLastData("T1NONE"));
     }
 
     [Fact]

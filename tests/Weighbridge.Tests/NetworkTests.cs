@@ -109,6 +109,7 @@ public class NetworkTests : IClassFixture<WeighbridgeApiHost>
         Assert.Equal((9_000_004L, 16000), ((await report.GetDocumentById(twoway)).DucomentNumber, (await report.GetDocumentById(twoway)).NetWeight));
         Assert.True(await weight.GenerateUniqueDocumentNumber() > 9_000_004);
         Assert.Equal("N9 loader", (await weight.GetPlateLastData("N9LOAD")).NameDriver);
+        Assert.Null(await weight.GetPlateLastData("N9NONE"));
 
         Assert.Contains(await report.GetEndTaskCartableReport(255).ToListAsync(), i => i.Id == unloading);
         var filter = new FilterDbReport { StartDate = DateTime.Now.AddDays(-1), EndDate = DateTime.Now.AddDays(1), PlateNumber = "N9LOAD", Take = 10 };

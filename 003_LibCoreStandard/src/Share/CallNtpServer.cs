@@ -43,8 +43,8 @@ namespace LibCoreStandard.Share
             ulong intPart = BitConverter.ToUInt32(ntpData, 40);
             ulong fractPart = BitConverter.ToUInt32(ntpData, 44);
 
-            var convertIntPart = SwapEndianness(intPart);
-            var convertFractPart = SwapEndianness(fractPart);
+            ulong convertIntPart = SwapEndianness(intPart);
+            ulong convertFractPart = SwapEndianness(fractPart);
 
             var milliseconds = (convertIntPart * 1000) + ((convertFractPart * 1000) / 0x100000000L);
             var networkDateTime = (new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).AddMilliseconds((long)milliseconds);

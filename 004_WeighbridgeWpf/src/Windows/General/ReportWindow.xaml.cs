@@ -164,6 +164,7 @@ namespace WeighbridgeWpf.Windows.General
         {
             try
             {
+                _pageIndex = 0;
                 
                 // Hides the grid and shows the spinner while the count query runs; every exit path
                 // below reverses this.
@@ -503,7 +504,8 @@ namespace WeighbridgeWpf.Windows.General
                     وزن_پر = i.FullWeight,
                     کدملی = i.NationalCodeDriver,
                     گیرنده = i.ReceiverName,
-                    شماره_موبایل = i.MobileNumber
+                    شماره_موبایل = i.MobileNumber,
+                    نوع_خودرو = i.TypeCargoVehicle
                 });
                 StiReport report = new StiReport();
                 StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
@@ -724,6 +726,7 @@ namespace WeighbridgeWpf.Windows.General
         {
             try
             {
+                _examPageIndex = 0;
                 
                 examReportPaginatedList.Clear();
                 dgExamReport.ItemsSource = null;

@@ -35,7 +35,7 @@ namespace LibraryDbWeighbridg.Worker
             using var db = new ModelDb();
             var p = await db.TblWeight.AsNoTracking().OrderByDescending(i => i.LogOutDate).FirstOrDefaultAsync(i => i.PlateNumber == plateNumber);
             if (p == null)
-                return new VehicleTraffic();
+                return null;
             return new VehicleTraffic()
             {
                 PlateNumber = plateNumber,
