@@ -26,16 +26,17 @@ namespace WeighbridgeWpf
                 if (string.IsNullOrEmpty(textPlate))
                     return "????????";
 
-                textPlate = textPlate.ToEnglishNumber();
+                textPlate = textPlate.ToEnglishNumber().Replace("الف", "ا");
 
                 // Only the first non-digit is treated as the plate letter; every later non-digit
-                // is overwritten with '?'. A '?' counts as a non-digit here.
+                // is overwritten with '?'. A '?' is an unknown character and is never taken as
+                // the letter.
                 bool POZATfirstfind = false;
                 int POZATindex = -1;
                 var tempTextPlate = new System.Text.StringBuilder(textPlate);
                 for (int i = 0; i < tempTextPlate.Length; i++)
                 {
-                    if (!short.TryParse(textPlate.Substring(i, 1), out short POZATta))
+                    if (!short.TryParse(textPlate.Substring(i, 1), out short POZATta) && textPlate[i] != '?')
                     {
                         if (POZATfirstfind)
                             tempTextPlate[i] = '?';
@@ -106,7 +107,7 @@ namespace WeighbridgeWpf
                 // Short text is padded with '?'.
                 if (textPlate.Length < 8)
                 {
-                    for (int i = 0; i <= 9 - textPlate.Length; textPlate += "?", i++) ;
+                    for (int i = 0; textPlate.Length < 8; textPlate += "?", i++) ;
                 }
                 else if (textPlate.Length > 8)
                 {
@@ -126,7 +127,7 @@ namespace WeighbridgeWpf
                     }
                 }
                 // An unknown last digit after a '1' is set to '0', so "12ب3451?" becomes
-                // "12ب34510". Text shorter than eight characters reaches the catch here.
+                // "12ب34510".
                 if (textPlate.Substring(7, 1) == "?" && textPlate.Substring(6, 1) == "1") { textPlate = textPlate.Substring(0, 7) + "0"; }
 
             }
@@ -244,15 +245,15 @@ namespace WeighbridgeWpf
 
         /// <summary>
         /// Replaces the repaired letter with its English spelling, so the result may be nine
-        /// characters long, as with "Ch". If the letter is '?', there is no table entry, so every
-        /// '?' in the plate becomes '0'.
+        /// characters long, as with "Ch". If the letter is '?', there is no table entry, so the letter
+        /// becomes '0'.
         /// </summary>
         public static string ToEnglishNumberAndHarf(this string input)
         {
             input = PlateCorction(input);
             string tempp2 = input.Substring(2, 1);
             var tempp = Alefba.FirstOrDefault(i => i.Harf == tempp2);
-            input = input.Replace(tempp2, tempp?.English ?? "0");
+            input = input.Substring(0, 2) + (tempp?.English ?? "0") + input.Substring(3);
             return input;
         }
         /// <summary>
@@ -309,12 +310,12 @@ namespace WeighbridgeWpf
             int ojd = 0;
             // Builds two digits, then the letter code, then five digits. For example "12ب34567"
             // gives "12" + "01" + "34567", which is 120134567. A '?' in a digit position becomes
-            // 0, and an unknown letter becomes "00".
+            // 0, and an unknown letter becomes "99", which no letter has.
             foreach (var item in _plaet)
             {
                 ojd++;
                 if (ojd == 3)
-                    codplaet += temp?.Code ?? "00";
+                    codplaet += temp?.Code ?? "99";
                 else
                 {
                     long.TryParse(item.ToString(), out long intitem);
@@ -322,7 +323,7 @@ namespace WeighbridgeWpf
                 }
             }
             // A leading zero in the plate is lost in the number, so such a code has only eight
-            // digits.
+            // digits, and CodPlaetDConvert answers it with "????????".
             long.TryParse(codplaet, out long result);
             return result;
         }
@@ -335,7 +336,7 @@ namespace WeighbridgeWpf
         public static string CodPlaetDConvert(this long codpl)
         {
             var data = codpl.ToString();
-            if (data.Length < 8)
+            if (data.Length < 9)
                 return "????????";
             var one = data.Substring(0, 2);
             var three = data.Substring(4, 5);

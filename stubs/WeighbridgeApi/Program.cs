@@ -43,7 +43,7 @@ var api = app.MapGroup("").AddEndpointFilter(async (context, next) =>
         ? await next(context)
         : Results.Unauthorized());
 
-api.MapGet("/UserSoft/Profile", (HttpRequest request) => new ClassUser().Profile(UserId(request)));
+api.MapGet("/UserSoft/Profile", (HttpRequest request, short? idUser) => new ClassUser().Profile(idUser ?? UserId(request)));
 api.MapPost("/UserSoft/Add", (UserAdd user) => new ClassUser().Add(user));
 api.MapPut("/UserSoft/Edit", (UserBaseEdit user, short idUser) => new ClassUser().Edit(user, idUser));
 api.MapDelete("/UserSoft/Remove", (short idUser) => new ClassUser().Remove(idUser));

@@ -49,6 +49,7 @@ public class LibCoreStandardTests
     [InlineData("12ب345671", "12ب34567")]
     [InlineData("12ب3451", "12ب34510")]
     [InlineData("12ب34", "12ب34???")]
+    [InlineData("1?ب23456", "1?ب23456")]
     [InlineData("", "????????")]
     public void PlateCorctionRepairsCameraText(string raw, string plate)
     {
@@ -186,7 +187,7 @@ public class LibCoreStandardTests
         var cipher = crypt.Encrypt("باسکول 123", useHashing);
         Assert.NotEqual("باسکول 123", cipher);
         Assert.Equal("باسکول 123", crypt.Decrypt(cipher, useHashing));
-        Assert.Equal("Eroor Decrypt Try", crypt.Decrypt("not base64!", useHashing));
+        Assert.Equal("Eroor Decrypt Try", Assert.Throws<TornetraException>(() => crypt.Decrypt("not base64!", useHashing)).Message);
     }
 
     [Fact]
@@ -232,16 +233,21 @@ public class LibCoreStandardTests
             var root = Path.Combine(dir, "Arshive");
             var date = new DateTime(2025, 3, 5, 14, 30, 0);
             var pc = new PersianCalendar();
-            string saved;
+            string saved, again;
             using (var bitmap = new Bitmap(40, 30))
             {
                 using (var g = Graphics.FromImage(bitmap))
                     g.Clear(Color.Red);
                 saved = new ArshiveFile(root).SavePicDefultPhat(bitmap, date);
             }
+            // A second picture for the same moment gets a file of its own.
+            using (var blank = new Bitmap(40, 30))
+                again = new ArshiveFile(root).SavePicDefultPhat(blank, date);
 
             // The path is built with Windows separators under the folder given.
-            Assert.Equal($"ArshiveFile\\Pic\\{pc.GetYear(date)}\\{pc.GetMonth(date)}\\{pc.GetDayOfMonth(date)}\\14\\\\{date.Ticks}.jpg", saved);
+            Assert.StartsWith($"ArshiveFile\\Pic\\{pc.GetYear(date)}\\{pc.GetMonth(date)}\\{pc.GetDayOfMonth(date)}\\14\\\\", saved);
+            Assert.EndsWith($"_{date.Ticks}.jpg", saved);
+            Assert.NotEqual(saved, again);
             var worker = new ImageWorker();
             var png = worker.imageToBinary(root + "\\" + saved);
             using var back = worker.MakePicAsBinary(png);

@@ -30,7 +30,8 @@ public class LocalWeightTests
     internal static WeighbridgeRowBase Twoway(long doc, string plate, int full = 25000, int empty = 10000) => new()
     {
         DucomentNumber = doc, FkIdUser = 1, FullWeight = full, EmptyWeight = empty, NameDriver = "Driver " + plate, PlateNumber = plate,
-        ProdouctName = "Sand", Store = "Yard", SenderName = "Mine", ReceiverName = "Site", TypeCargoVehicle = "Tipper", Mony = 10
+        ProdouctName = "Sand", Store = "Yard", SenderName = "Mine", ReceiverName = "Site", TypeCargoVehicle = "Tipper", Mony = 10,
+        TransitNumber = "TR-" + doc, RemittanceNumber = "RM-" + doc
     };
 
     [Fact]
@@ -48,6 +49,8 @@ public class LocalWeightTests
         Assert.Equal((WeighType.Loading, 40000, 27000, "Cement"), (done.TypeDocument, done.FullWeight, done.NetWeight, done.ProdouctName));
         Assert.DoesNotContain(await report.GetLoadingCartableList().ToListAsync(), i => i.Id == id);
         Assert.Contains(await report.GetEndTaskCartableReport(10).ToListAsync(), i => i.Id == id);
+        await Assert.ThrowsAsync<TornetraException>(() => weight.InsertFullLoading(LoadingFill(id, 50000)));
+        Assert.Equal(40000, (await report.GetDocumentById(id)).FullWeight);
     }
 
     [Fact]
@@ -70,7 +73,7 @@ public class LocalWeightTests
     {
         var id = await weight.InsertTwowayLoading(Twoway(1_000_021, "T1TWO"));
         var row = await report.GetDocumentById(id);
-        Assert.Equal((true, WeighType.TowWay, 15000), (row.TaskEnd, row.TypeDocument, row.NetWeight));
+        Assert.Equal((true, WeighType.TowWay, 15000, "RM-1000021"), (row.TaskEnd, row.TypeDocument, row.NetWeight, row.RemittanceNumber));
 
         var edit = new WeighbridgeRowEdit
         {

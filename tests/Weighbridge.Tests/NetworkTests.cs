@@ -67,6 +67,7 @@ public class NetworkTests : IClassFixture<WeighbridgeApiHost>
             users.AddUser(new UserAdd { UserName = "net9user", NameFamily = "Again", Password = "Net9pass!@#", TypeUser = UserRole.Submit }));
         Assert.Equal("نام کاربری تکراری است", twice.Message);
         var id = (await users.GetUsers().SingleAsync(i => i.UserName == "net9user")).IdUser;
+        Assert.Equal("Net user", (await users.GetUserById(id)).NameFamily);
 
         await users.EditUser(new UserBaseEdit { UserName = "net9user2", NameFamily = "Edited", TypeUser = UserRole.Report }, id);
         await users.ChangePassByAdmin("Reset9pass!@#", id);

@@ -29,7 +29,7 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var res = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/UserSoft/Profile");
+            var res = await httpClient.GetAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/UserSoft/Profile?idUser={userId}");
             return await new ApiResult<UserSofANPR>().GetResultAsObject(res);
         }
         public async Task AddUser(UserAdd user)

@@ -42,7 +42,7 @@ namespace LibCoreStandard.Share
             if (memory == null)
                 throw new TornetraException("فایل ارسالی خالی است");
 
-            var phat = $"{CreatePht(date, format)}\\{date.Ticks}.{format}";
+            var phat = $"{CreatePht(date, format)}\\{_numberAdd}_{date.Ticks}.{format}";
             using (var fs = new FileStream(phat, FileMode.Create, FileAccess.ReadWrite))
             {
                 fs.Write(memory, 0, memory.Length);
@@ -61,7 +61,7 @@ namespace LibCoreStandard.Share
             if (argo == null)
                 throw new TornetraException("تصویر ارسال شده دریافت نشد.");
 
-            var phat = $"{CreatePht(date, groupName)}\\{date.Ticks}.jpg";
+            var phat = $"{CreatePht(date, groupName)}\\{_numberAdd}_{date.Ticks}.jpg";
             argo.Save(phat, ImageFormat.Jpeg);
 
             return phat.Replace(_phat + "\\", string.Empty);
@@ -73,7 +73,7 @@ namespace LibCoreStandard.Share
         /// </summary>
         public string GiveAdrPhat(DateTime date, string groupName = "Pic")
         {
-            var phat = $"{CreatePht(date, groupName)}\\{date.Ticks}.jpg";
+            var phat = $"{CreatePht(date, groupName)}\\{_numberAdd}_{date.Ticks}.jpg";
             return phat;
         }
 

@@ -31,7 +31,7 @@ namespace LibCoreStandard.Share
 
             var endPoint = new IPEndPoint(Dns.GetHostEntry(ntpServer).AddressList[0], 123);
 
-            using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            using (Socket socket = new Socket(endPoint.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
             {
                 socket.Connect(endPoint);
                 socket.ReceiveTimeout = 3000;

@@ -14,10 +14,13 @@ namespace LibCoreStandard.Share
 
         public CaptchaControlAuto()
         {
-            var oldList = capAcc.Where(i => i.SetDate < DateTime.Now.AddMinutes(-1)).ToList();
-            foreach (var item in oldList)
+            lock (capAcc)
             {
-                capAcc.Remove(item);
+                var oldList = capAcc.Where(i => i.SetDate < DateTime.Now.AddMinutes(-1)).ToList();
+                foreach (var item in oldList)
+                {
+                    capAcc.Remove(item);
+                }
             }
         }
 
@@ -27,11 +30,14 @@ namespace LibCoreStandard.Share
         public byte[] CaptchaMakerAutoAcc()
         {
             var texCap = new CapAcc();
-            var x = capAcc.FirstOrDefault(i => i.Question == texCap.Question);
-            if (x != null)
-                capAcc.Remove(x);
+            lock (capAcc)
+            {
+                var x = capAcc.FirstOrDefault(i => i.Question == texCap.Question);
+                if (x != null)
+                    capAcc.Remove(x);
 
-            capAcc.Add(texCap);
+                capAcc.Add(texCap);
+            }
             return Captcha.CaptchaMaker(texCap.Question);
         }
 
@@ -42,12 +48,15 @@ namespace LibCoreStandard.Share
         /// <returns></returns>
         public bool CorrectCheckCaptca(string captchInputUser)
         {
-            var x = capAcc.FirstOrDefault(i => i.Question == captchInputUser);
-            if (x == null)
-                return false;
+            lock (capAcc)
+            {
+                var x = capAcc.FirstOrDefault(i => i.Question == captchInputUser);
+                if (x == null)
+                    return false;
 
-            capAcc.Remove(x);
-            return true;
+                capAcc.Remove(x);
+                return true;
+            }
         }
     }
 
@@ -59,7 +68,7 @@ namespace LibCoreStandard.Share
 
         public CapAcc()
         {
-            _id++;
+            var id = System.Threading.Interlocked.Increment(ref _id);
             _dateSet = DateTime.Now;
             var stringBuilder = new System.Text.StringBuilder();
             const string keystring = "012345679ABCDEFGHKMNPRSTWXYZ";
@@ -67,7 +76,7 @@ namespace LibCoreStandard.Share
             {
                 stringBuilder.Append(keystring[Captcha.SecureNext(keystring.Length)]);
             }
-            _question = stringBuilder + _id.ToString();
+            _question = stringBuilder + id.ToString();
         }
 
         public DateTime SetDate => _dateSet;

@@ -59,13 +59,13 @@ namespace LibCoreStandard.Share
                 {
                     return "????????";
                 }
-                textPlate = ToEnglishNumber(textPlate);
+                textPlate = ToEnglishNumber(textPlate).Replace("الف", "ا");
                 bool stime = false;
                 int i = -1;
                 StringBuilder t = new StringBuilder(textPlate);
                 for (var ist = 0; ist < t.Length; ist++)
                 {
-                    if (!short.TryParse(textPlate.Substring(ist, 1), out var iadd))
+                    if (!short.TryParse(textPlate.Substring(ist, 1), out var iadd) && textPlate[ist] != '?')
                     {
                         if (stime)
                         {
@@ -251,7 +251,7 @@ namespace LibCoreStandard.Share
             input = input.PlateCorction();
             var tempp2 = input.Substring(2, 1);
             var itemao = Alefba.FirstOrDefault(i => i.Harf == tempp2);
-            input = input.Replace(tempp2, itemao?.English ?? "0");
+            input = input.Substring(0, 2) + (itemao?.English ?? "0") + input.Substring(3);
             return input;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
+using LibCoreStandard.ObjHelper;
 
 namespace LibCoreStandard.Share
 {
@@ -70,7 +71,7 @@ namespace LibCoreStandard.Share
 			}
 			catch (Exception ex)
 			{
-				return "Eroor Decrypt Try";
+				throw new TornetraException("Eroor Decrypt Try");
 			}
 		}
 	}

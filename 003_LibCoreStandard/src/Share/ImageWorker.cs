@@ -100,8 +100,9 @@ namespace LibCoreStandard.Share
             try
             {
                 using (MemoryStream ms = new MemoryStream(img))
+                using (var image = Bitmap.FromStream(ms))
                 {
-                    return (Bitmap)Bitmap.FromStream(ms);
+                    return new Bitmap(image);
                 }
             }
             catch

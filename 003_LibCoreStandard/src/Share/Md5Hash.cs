@@ -15,7 +15,7 @@ namespace LibCoreStandard.Share
         {
             if (string.IsNullOrEmpty(input)) throw new TornetraException("ورودی نمی تواند خالی باشد");
             // step 1, calculate MD5 hash from input  
-            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             byte[] data = md5.ComputeHash(Encoding.UTF8.GetBytes(input));
 
             // step 2, convert byte array to hex string  

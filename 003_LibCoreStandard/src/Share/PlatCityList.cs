@@ -87,9 +87,8 @@ namespace LibCoreStandard.Share
             if(!s.Any())
                 return "ناشناس";
 
-            // Harf is compared with the three characters from index 3, not the single character
-            // used by FindIdAsPlate.
-            var res = s.FirstOrDefault(i=>i.Harf == plate.Substring(3,3));
+            // Harf is compared with the letter at index 2, as in FindIdAsPlate.
+            var res = s.FirstOrDefault(i=>i.Harf == plate.Substring(2,1));
             if (res != null)
                 return res.NameCity;
 

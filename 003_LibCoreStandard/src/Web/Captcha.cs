@@ -55,9 +55,11 @@ namespace LibCoreStandard.Web
                 var lggspcg = widthpic - frstSpcFollow * (text.Length - i);
                 var tmr = lrnd.Next(0, image.Width - 6);
                 var gsn = Color.FromArgb(lrnd.Next(125, 256), lrnd.Next(125, 256), lrnd.Next(125, 256));
-                g.DrawLine(new Pen(gsn, 3), tmr, 0, lggspcg + 5, heightpic);
+                using (var pen = new Pen(gsn, 3))
+                    g.DrawLine(pen, tmr, 0, lggspcg + 5, heightpic);
+                brsh?.Dispose();
                 brsh = new SolidBrush(Color.FromArgb(lrnd.Next(125), lrnd.Next(125), lrnd.Next(125)));
-                var bitlet = new Bitmap(frstSpcFollow, heightpic);
+                using var bitlet = new Bitmap(frstSpcFollow, heightpic);
                 var bayAngl = lrnd.Next(-50, 50);
                 using (var lrFee = Graphics.FromImage(bitlet))
                 {

@@ -52,6 +52,7 @@ public class ExamReport : Exam, IExamReport
            this.NormalVaue =  ExamNormal.Normal;
         }
 
+        this.ValueExame = valueExam;
         this.Unit = argo.Unit;
         this.NameExame = argo.NameExam;
         this.NameUserSubmit = nameUser;

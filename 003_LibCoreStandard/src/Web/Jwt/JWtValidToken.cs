@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IdentityModel.Tokens.Jwt;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Security.Claims;
 using System.Text;
 
@@ -18,7 +19,8 @@ namespace LibCoreStandard.Web.Jwt
             var mchName = System.Environment.MachineName;
             var dmnName = System.Environment.UserDomainName;
             var clasName = Assembly.GetCallingAssembly().GetName().Name;
-            KeyFix = $"{mchName}_{clasName}_TOKEN_SALT_PLACEHOLDER_{dmnName}";
+            // A random part drawn once per process keeps the key from being worked out from the host's names.
+            KeyFix = $"{mchName}_{clasName}_TOKEN_SALT_PLACEHOLDER_{dmnName}_{Convert.ToBase64String(RandomNumberGenerator.GetBytes(32))}";
         }
 
         /// <summary>

@@ -261,7 +261,7 @@ public class ClassSubmitWeight
 
     /// <summary>
     /// Completes a loading row with the full weight, the cargo details and the money, then derives
-    /// the net weight. The row must exist and must be of type Loading, or the call throws.
+    /// the net weight. The row must exist, be of type Loading and still be open, or the call throws.
     /// </summary>
     public async Task InsertLoadingFill(SubmitLoadingFill argo)
     {
@@ -288,6 +288,10 @@ public class ClassSubmitWeight
             throw new TornetraException("اختلاف وزن خالی و وزن پر حداقل 100 کیلو مجاز است");
         }
 
+        if (vl.TaskEnd == true)
+        {
+            throw new TornetraException("فرایند پایان یافته از این بخش قابل ثبت نیست");
+        }
 
         vl.LogOutDate = DateTime.Now;
         vl.FullWeight = argo.FullWeight;
@@ -410,7 +414,7 @@ public class ClassSubmitWeight
             PlateNumberBack = argo.PlateNumberBack,
             ProdouctName = argo.ProdouctName,
             ReceiverName = argo.ReceiverName,
-            RemittanceNumber = argo.TransitNumber,
+            RemittanceNumber = argo.RemittanceNumber,
             SenderName = argo.SenderName,
             Store = argo.Store,
             TransitNumber = argo.TransitNumber,
