@@ -146,7 +146,7 @@ namespace WpfControlLibraryLPR_WELNOFEN
             var shoRect = _framLpr.Clone();
             CvInvoke.Rectangle(shoRect, SetRoi, new Bgr(System.Drawing.Color.GreenYellow).MCvScalar, 5, LineType.EightConnected, 0);
 
-            PicLprBox.Dispatcher?.BeginInvoke(new Action(() => { PicLprBox.Source = ToBitmapSource(shoRect); }));
+            PicLprBox.Dispatcher?.BeginInvoke(new Action(() => { PicLprBox.Source = ToBitmapSource(shoRect); shoRect.Dispose(); }));
         }
 
         private void Grid_Loaded(object sender, RoutedEventArgs e)

@@ -144,7 +144,8 @@ namespace WpfControlLibraryLPR_WELNOFEN
         };
 
         /// <summary>
-        /// Watchdog that checks the stream; its completion handler starts it again.
+        /// Watchdog that checks the stream; its completion handler starts it again unless the
+        /// control has been disposed.
         /// </summary>
         private BackgroundWorker _camMonitor = new BackgroundWorker()
         {
@@ -252,8 +253,10 @@ namespace WpfControlLibraryLPR_WELNOFEN
         /// <param name="e"></param>
         private void EndMonitor(object? sender, RunWorkerCompletedEventArgs e)
         {
-            // Starting the monitor again whenever it completes keeps the watchdog running.
-            _camMonitor.RunWorkerAsync();
+            // Starting the monitor again whenever it completes keeps the watchdog running until
+            // the control is disposed.
+            if (!_disposed)
+                _camMonitor.RunWorkerAsync();
         }
 
         /// <summary>
@@ -310,13 +313,14 @@ namespace WpfControlLibraryLPR_WELNOFEN
                 _reloadCam = true;
                 if (_captureLpr != null)
                 {
-                    // The placeholder is shown and the old handler removed so that frames from the
-                    // old capture no longer reach GiveFrame.
+                    // The placeholder is shown, the old handler removed so that frames from the old
+                    // capture no longer reach GiveFrame, and the old capture released.
                     PicLprBox.Dispatcher?.BeginInvoke(new Action(() =>
                     {
                         PicLprBox.Source = _srcDefult; // <-- hide bitmap
                     }));
                     _captureLpr.ImageGrabbed -= this.GiveFrame;
+                    _captureLpr.Dispose();
                 }
                 _captureLpr = new VideoCapture(LPRUrlCamera);
                 _captureLpr.ImageGrabbed += GiveFrame;
@@ -330,8 +334,8 @@ namespace WpfControlLibraryLPR_WELNOFEN
         /// اشاره گر به فایل بودن و ارتباط مستقیم کارت نمی باشد
         /// به علت تسریع در اجرا از این حالت استفاده می کنیم
         /// </summary>
-        private bool _filrUrLpr => (!(this.LPRUrlCamera.Length > 7 && (this.LPRUrlCamera.Substring(0, 4) == "rtsp" ||
-            this.LPRUrlCamera.Substring(0, 4) == "http")));
+        private bool _filrUrLpr => (!(this.LPRUrlCamera.Length > 7 && (this.LPRUrlCamera.Substring(0, 4).ToLower() == "rtsp" ||
+            this.LPRUrlCamera.Substring(0, 4).ToLower() == "http")));
 
         /// <summary>
         /// تشخیص پلاک در تصویر که از تابع خواسته شده است
@@ -351,11 +355,19 @@ namespace WpfControlLibraryLPR_WELNOFEN
                     return res;
                 }
 
-                using Mat shot = new Mat(_framLpr, new Rectangle(LPRRectSetN.X, LPRRectSetN.Y, LPRRectSetN.Width, LPRRectSetN.Height));
+                // The crop is copied out under the frame lock, so the capture thread can't write
+                // into the frame while it is read.
+                Bitmap shotBitmap;
+                lock (_framLpr)
+                {
+                    using Mat shot = new Mat(_framLpr, new Rectangle(LPRRectSetN.X, LPRRectSetN.Y, LPRRectSetN.Width, LPRRectSetN.Height));
+                    shotBitmap = shot.ToBitmap(false);
+                }
                 // Plates under LPRConfidens are dropped, and coordinates move from the crop to the
                 // full frame: a plate at (30, 40) in a region starting at (200, 150) becomes (230,
                 // 190).
-                res = _npr.TornetraLprDetectionPlat(shot.ToBitmap(false), true).Where(i => (i.Confidence >= LPRConfidens))
+                using (shotBitmap)
+                res = _npr.TornetraLprDetectionPlat(shotBitmap, true).Where(i => (i.Confidence >= LPRConfidens))
                     .Select(i => new ClassResultPlat
                     {
                         StrPlate = i.StrPlate,
@@ -463,25 +475,30 @@ namespace WpfControlLibraryLPR_WELNOFEN
                 // Picks the plate with the highest confidence; the frame is saved whether or not a
                 // plate was found.
                 var firtGret = Listcar.OrderByDescending(i => i.Confidence).FirstOrDefault();
-                // The file name comes from HelpercL using this control's number; a failed save is
-                // ignored and the name is still put in the result.
+                // The file name comes from HelpercL using this control's number; a failed save
+                // leaves no name in the result.
                 string fileName = HelpercL.SaveImgePhat(nuCame2Use);
                 try
                 {
-                    _framLpr.Save(fileName);
+                    lock (_framLpr)
+                        _framLpr.Save(fileName);
                 }
                 catch
                 {
                     //سکوت
+                    fileName = null;
                 }
                 res.CarPathImg = fileName;
                 if (firtGret != null)
                 {
                     // Crops the chosen plate from the full frame using the shifted coordinates
                     // from LprCallAsync.
-                    Mat platimg = new Mat(_framLpr,
-                        new Rectangle(firtGret.X, firtGret.Y, firtGret.W, firtGret.H));
-                    res.Platerect = ToBitmapSource(platimg);
+                    lock (_framLpr)
+                    {
+                        using Mat platimg = new Mat(_framLpr,
+                            new Rectangle(firtGret.X, firtGret.Y, firtGret.W, firtGret.H));
+                        res.Platerect = ToBitmapSource(platimg);
+                    }
 
                     res.Confidence = firtGret.Confidence;
                     res.StrPlate = firtGret.StrPlate;
@@ -530,10 +547,16 @@ namespace WpfControlLibraryLPR_WELNOFEN
             Thread.Sleep(100);
             if (_reloadCam)
                 return;
-            // The region outline is drawn onto the stored frame itself, 5 pixels thick, and the
-            // frame is then queued for display together with a connected status.
-            CvInvoke.Rectangle(_framLpr, LPRRectSetN, new Bgr(System.Drawing.Color.GreenYellow).MCvScalar, 5);
-            PicLprBox.Dispatcher?.BeginInvoke(new Action(() => { PicLprBox.Source = this.ToBitmapSource(_framLpr); labPm.Content = " ارتباط با دوربین برقرار است"; }));
+            // The region outline is drawn onto the stored frame itself, 5 pixels thick, and a copy
+            // of the frame is then queued for display together with a connected status, so the
+            // capture thread may fill the frame again before the UI thread converts it.
+            Mat shown;
+            lock (_framLpr)
+            {
+                CvInvoke.Rectangle(_framLpr, LPRRectSetN, new Bgr(System.Drawing.Color.GreenYellow).MCvScalar, 5);
+                shown = _framLpr.Clone();
+            }
+            PicLprBox.Dispatcher?.BeginInvoke(new Action(() => { PicLprBox.Source = this.ToBitmapSource(shown); shown.Dispose(); labPm.Content = " ارتباط با دوربین برقرار است"; }));
         }
 
         #region Load Rectangle
@@ -658,7 +681,8 @@ namespace WpfControlLibraryLPR_WELNOFEN
             {
                 try
                 {
-                    _captureLpr?.Retrieve(_framLpr);
+                    lock (_framLpr)
+                        _captureLpr?.Retrieve(_framLpr);
                     _lpr.RunWorkerAsync();
                 }
                 catch (Exception) { }

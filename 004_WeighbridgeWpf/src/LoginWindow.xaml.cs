@@ -117,7 +117,8 @@ namespace WeighbridgeWpf
 
         private void txtPassword_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Enter)
+            // While a login is pending the button is disabled, and Enter waits for it as well.
+            if (e.Key == Key.Enter && btnLogin.IsEnabled)
             {
                 // The handler is called directly with null arguments, which it never reads, and as
                 // an async void method it is not awaited.
@@ -136,7 +137,8 @@ namespace WeighbridgeWpf
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // With WindowStyle None there is no title bar, so dragging the grid moves the window.
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
     }
 }

@@ -259,7 +259,8 @@ namespace WeighbridgeWpf
 
     private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
     {
-      DragMove();
+      if (e.ChangedButton == MouseButton.Left)
+        DragMove();
     }
 
     private void btnClose_Click(object sender, RoutedEventArgs e)

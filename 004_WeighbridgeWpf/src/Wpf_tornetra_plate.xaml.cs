@@ -139,8 +139,16 @@ public partial class WPF_TORNETRA_Plate
             }
 
             // Each Text assignment above has already fired that box's TextChanged handler, which
-            // may have marked slots and moved focus before this check runs.
-            Cheangtext();
+            // may have marked slots and moved focus before this check runs. The check reads the
+            // boxes, so it runs on their thread too.
+            if (!PleatPartFor.Dispatcher.CheckAccess()) // other thread
+            {
+                PleatPartFor.Dispatcher.Invoke(new MethodInvoker(Cheangtext));
+            }
+            else
+            {
+                Cheangtext();
+            }
         }
     }
 
@@ -234,7 +242,8 @@ public partial class WPF_TORNETRA_Plate
 
     private void PleatPartFor_TextChanged(object sender, TextChangedEventArgs e)
     {
-        if (PleatPartFor.Text.Length >= 2 && (!PleatPartFor.Text.Contains("۰") && !PleatPartFor.Text.Contains("0")))
+        // A region code may end in zero, as 10 or 20 do, but never starts with one.
+        if (PleatPartFor.Text.Length >= 2 && (!PleatPartFor.Text.StartsWith("۰") && !PleatPartFor.Text.StartsWith("0")))
         {
             // The region box wraps focus back to the first box instead of leaving the control.
             PleatPartOne.Focus();

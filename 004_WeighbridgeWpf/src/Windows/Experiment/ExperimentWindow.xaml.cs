@@ -41,9 +41,10 @@ namespace WeighbridgeWpf.Windows.Experiment
             this.examineService = examineService;
             this.expertOpinion = expertOpinion;
             this.documentId = documentId;
-            // A static event keeps a delegate to this window, so any code raising
+            // A static event keeps a delegate to this window until it closes, so any code raising
             // updateExperimentDatagrid reloads this grid.
             TORNETRASettings.updateExperimentDatagrid += FillExperimentDatagrid;
+            Closed += (s, e) => TORNETRASettings.updateExperimentDatagrid -= FillExperimentDatagrid;
         }
 
         /// <summary>
@@ -84,7 +85,8 @@ namespace WeighbridgeWpf.Windows.Experiment
 
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
 
         /// <summary>

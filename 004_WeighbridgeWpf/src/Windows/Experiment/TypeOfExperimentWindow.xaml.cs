@@ -29,9 +29,10 @@ namespace WeighbridgeWpf.Windows.Experiment
         {
             InitializeComponent();
             this.examineService = examineService;
-            // A static event holds a delegate to this window, so raising
+            // A static event holds a delegate to this window until it closes, so raising
             // updateTypeOfExperimentDatagrid anywhere reloads this grid.
             TORNETRASettings.updateTypeOfExperimentDatagrid += FillExperimentTypeDatagrid;
+            Closed += (s, e) => TORNETRASettings.updateTypeOfExperimentDatagrid -= FillExperimentTypeDatagrid;
         }
 
         /// <summary>
@@ -63,7 +64,8 @@ namespace WeighbridgeWpf.Windows.Experiment
 
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
 
         private void btnAddNewTypeOfExperiment_Click(object sender, RoutedEventArgs e)

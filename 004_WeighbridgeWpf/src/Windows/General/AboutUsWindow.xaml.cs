@@ -17,7 +17,8 @@ public partial class AboutUsWindow : Window
 
     private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
     {
-        DragMove();
+        if (e.ChangedButton == MouseButton.Left)
+            DragMove();
     }
 
     private void btnClose_Click(object sender, RoutedEventArgs e)

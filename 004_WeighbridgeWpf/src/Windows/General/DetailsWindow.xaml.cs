@@ -35,7 +35,8 @@ namespace WeighbridgeWpf.Windows.General
 
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                this.DragMove();
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)

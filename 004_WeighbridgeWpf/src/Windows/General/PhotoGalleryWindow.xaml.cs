@@ -127,7 +127,7 @@ public partial class PhotoGalleryWindow : Window
     private void BgSaveAllImages_DoWork(object? sender, DoWorkEventArgs e)
     {
         //بطور مثال اگر تصاویر ده عدد باشد میانگین هر یک از تصاویر 10 میشود
-        int average = (100 / ImageIdLists.Count);
+        double average = 100.0 / ImageIdLists.Count;
         // Counts images written so far; it moves in step with index because any failure returns
         // before the increment.
         int indexCount = 0;
@@ -143,8 +143,8 @@ public partial class PhotoGalleryWindow : Window
                 {
                     byte[] imageByte = Array.Empty<byte>();
                     // DoWork is synchronous, so each async service call is waited on before the
-                    // bytes are decoded.
-                    Task.Run(async () => imageByte = await weightService.GetDocumentImageById(item)).Wait();
+                    // bytes are decoded; GetResult passes on the service's own exception.
+                    Task.Run(async () => imageByte = await weightService.GetDocumentImageById(item)).GetAwaiter().GetResult();
                     imageData = ImageConverter.ConvertByteArrayToBitmap(imageByte);
                 }
                 else
@@ -152,7 +152,7 @@ public partial class PhotoGalleryWindow : Window
 
                     var imagePath = string.Empty;
                     Task.Run(async () => imagePath = await weightService.GetImagePathById(item))
-                        .Wait();
+                        .GetAwaiter().GetResult();
 
                     imageData.BeginInit();
                     // In local mode the bitmap is loaded from the stored file path; EndInit
@@ -197,7 +197,7 @@ public partial class PhotoGalleryWindow : Window
 
             // With 4 images each step is 25: after the first image 0*25+25 = 25, after the fourth
             // 3*25+25 = 100.
-            int progress = (indexCount * average) + average;
+            int progress = (int)Math.Round((indexCount * average) + average);
             bgSaveAllImages.ReportProgress(progress);
 
             indexCount++;
@@ -280,7 +280,8 @@ public partial class PhotoGalleryWindow : Window
     private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
     {
         // The header grid serves as the drag handle for moving the window.
-        DragMove();
+        if (e.ChangedButton == MouseButton.Left)
+            DragMove();
     }
 
     private void btnBackNavigation_Click(object sender, RoutedEventArgs e)
@@ -525,7 +526,8 @@ public partial class PhotoGalleryWindow : Window
 
             try
             {
-                JpegBitmapEncoder encoder = new();
+                // The second filter, Png, writes a PNG; the first writes a JPEG.
+                BitmapEncoder encoder = dlg.FilterIndex == 2 ? new PngBitmapEncoder() : new JpegBitmapEncoder();
                 BitmapSource originalImageSource = imageBitmap;
                 encoder.Frames.Add(BitmapFrame.Create(originalImageSource));
 

@@ -245,7 +245,8 @@ namespace WeighbridgeWpf.Windows.General
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // The window uses WindowStyle None, so this header grid is its drag handle.
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
 
         #endregion Header

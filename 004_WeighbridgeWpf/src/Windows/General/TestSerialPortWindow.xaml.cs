@@ -154,6 +154,7 @@ namespace WeighbridgeWpf.Windows.General
                 {
                     TORNETRASettings.SerialPort.Close();
                 }
+                TORNETRASettings.IsSerialPortBeingTested = false;
             }
         }
 
@@ -178,7 +179,8 @@ namespace WeighbridgeWpf.Windows.General
 
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                this.DragMove();
         }
     }
 }

@@ -78,10 +78,11 @@ namespace WeighbridgeWpf.Windows.TwoWay
                 ShowDateTimeInputs();
             }
 
-            // Runs in both modes, so an edited record always opens with
-            // TORNETRASettings.DigitalWeight as its full weight and not its stored one. It is set
-            // before DataContext so the bound box shows it on first render.
-            WeighbridgeRowBase.FullWeight = TORNETRASettings.DigitalWeight;
+            // A new record takes TORNETRASettings.DigitalWeight as its full weight, while an
+            // edited one keeps its stored weight. It is set before DataContext so the bound box
+            // shows it on first render.
+            if (!isEdit)
+                WeighbridgeRowBase.FullWeight = TORNETRASettings.DigitalWeight;
 
             DataContext = WeighbridgeRowBase;
 
@@ -477,13 +478,14 @@ namespace WeighbridgeWpf.Windows.TwoWay
             {
                 // Any failure while loading or showing the report gives a generic Error snackbar,
                 // and the exception is written to the log with LogSvave.
-                ShowSnackbarMessage("خطا در پرینت قبض دو طرفه", MessageTypeEnum.Error);
+                TORNETRASettings.OnShowMessage("خطا در پرینت قبض دو طرفه", MessageTypeEnum.Error);
                 LogSvave.WriteLog("AddTwowayWindow/PrintTwowayRemmitance", ex);
             }
         }
 
         /// <summary>
-        /// Turns any failure into null after showing a snackbar, so callers only need a null check.
+        /// Turns any failure into null after showing it in the main window's snackbar, as this
+        /// window may already be closed, so callers only need a null check.
         /// </summary>
         private async Task<WeighbridgeRowReport?> GetDocumentById(Guid documentId)
         {
@@ -493,12 +495,12 @@ namespace WeighbridgeWpf.Windows.TwoWay
             }
             catch (TornetraException ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
+                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.Error);
                 return null;
             }
             catch (Exception ex)
             {
-                ShowSnackbarMessage(ex.Message, MessageTypeEnum.Error);
+                TORNETRASettings.OnShowMessage(ex.Message, MessageTypeEnum.Error);
                 return null;
             }
         }

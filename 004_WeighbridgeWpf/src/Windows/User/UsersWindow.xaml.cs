@@ -55,7 +55,8 @@ namespace WeighbridgeWpf.Windows.User
 
         private void gridHeader_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
 
         private void btnAddUser_Click(object sender, RoutedEventArgs e)
