@@ -19,7 +19,8 @@ namespace LibCoreStandard.Web.Jwt
             var mchName = System.Environment.MachineName;
             var dmnName = System.Environment.UserDomainName;
             var clasName = Assembly.GetCallingAssembly().GetName().Name;
-            // A random part drawn once per process keeps the key from being worked out from the host's names.
+            // A random part drawn once per process keeps the key from being worked out from the
+            // host's names.
             KeyFix = $"{mchName}_{clasName}_TOKEN_SALT_PLACEHOLDER_{dmnName}_{Convert.ToBase64String(RandomNumberGenerator.GetBytes(32))}";
         }
 
