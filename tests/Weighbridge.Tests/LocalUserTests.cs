@@ -1,5 +1,7 @@
 using LibCoreStandard.ObjHelper;
+using LibCoreStandard.Share;
 using LibraryDbWeighbridg.Worker;
+using Microsoft.Data.Sqlite;
 using SharedProjectWeighbridge;
 using WeighbrideLib.Local_Repository;
 
@@ -11,6 +13,17 @@ public class LocalUserTests
     private readonly UserLocalService users = new(new ClassUser());
 
     private static UserLoginModel Login(string name, string pass) => new() { Username = name, Password = pass };
+
+    private static string StoredPassword(string userName, string setTo = null)
+    {
+        using var con = new SqliteConnection("Data Source=" + Path.Combine(AppContext.BaseDirectory, "weighbridge-tests.db"));
+        con.Open();
+        using var cmd = con.CreateCommand();
+        cmd.CommandText = setTo == null ? "SELECT Password FROM TblUserDs WHERE UserName = $name" : "UPDATE TblUserDs SET Password = $pass WHERE UserName = $name";
+        cmd.Parameters.AddWithValue("$name", userName);
+        cmd.Parameters.AddWithValue("$pass", setTo ?? "");
+        return cmd.ExecuteScalar() as string;
+    }
 
     [Fact]
     public async Task RootLogsInAndAWrongPasswordIsRefused()
@@ -33,6 +46,24 @@ public class LocalUserTests
 
         await users.RemoveUser(added.IdUser);
         Assert.DoesNotContain(await users.GetUsers().ToListAsync(), i => i.IdUser == added.IdUser);
+    }
+
+    [Fact]
+    public async Task PasswordsAreStoredSaltedAndAnOldMd5HashIsReplacedAtLogin()
+    {
+        await users.AddUser(new UserAdd { UserName = "t-salt1", NameFamily = "Salt", Password = "Same123!", TypeUser = UserRole.Report });
+        await users.AddUser(new UserAdd { UserName = "t-salt2", NameFamily = "Salt", Password = "Same123!", TypeUser = UserRole.Report });
+        Assert.NotEqual(StoredPassword("t-salt1"), StoredPassword("t-salt2"));
+        Assert.NotEqual("Same123!".GetMd5Hash(), StoredPassword("t-salt1"));
+
+        StoredPassword("t-salt2", setTo: "Same123!".GetMd5Hash());
+        var id = (await users.AuthenticateLocal(Login("t-salt2", "Same123!"))).IdUser;
+        Assert.NotEqual("Same123!".GetMd5Hash(), StoredPassword("t-salt2"));
+        await users.AuthenticateLocal(Login("t-salt2", "Same123!"));
+        await Assert.ThrowsAsync<TornetraException>(() => users.AuthenticateLocal(Login("t-salt2", "Other123!")));
+
+        await users.RemoveUser(id);
+        await users.RemoveUser((await users.AuthenticateLocal(Login("t-salt1", "Same123!"))).IdUser);
     }
 
     [Fact]

@@ -126,7 +126,7 @@ namespace LibraryDbWeighbridg.Worker
                     {
                         UserName = "root",
                         NameFamily = "مدیر ارشد",
-                        Password = "123qwe!@#".GetMd5Hash(),
+                        Password = "123qwe!@#".HashPassword(),
                         TypeUser = UserRole.Admin,
                         Valid = true
                     });

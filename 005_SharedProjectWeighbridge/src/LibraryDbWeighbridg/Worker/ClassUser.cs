@@ -12,11 +12,18 @@ namespace LibraryDbWeighbridg.Worker
         {
             using ModelDb db = new();
             var argo = await db.TblUserDs.FirstOrDefaultAsync(i =>
-                    i.UserName == userLogin.Username && i.Password == Md5Hash.GetMd5Hash(userLogin.Password))
+                    i.UserName == userLogin.Username)
                 ;
-            if (argo == null)
+            if (argo == null || !userLogin.Password.CheckPassword(argo.Password))
             {
                 throw new TornetraException("نام کاربری یا کلمه عبور نادرست است");
+            }
+
+            // A hash stored in the old unsalted form is replaced at the first login.
+            if (argo.Password.IsOldPasswordHash())
+            {
+                argo.Password = userLogin.Password.HashPassword();
+                await db.SaveChangesAsync();
             }
 
             var ret = new UserSofANPR() { UserName = argo.UserName, NameFamily = argo.NameFamily, IdUser = argo.IdUser, Password = "-", TypeUser = argo.TypeUser, Valid = argo.Valid };
@@ -34,12 +41,12 @@ namespace LibraryDbWeighbridg.Worker
                 throw new TornetraException("عدم توانایی در تشخیص کاربر");
             }
 
-            if (dbres.Password != Md5Hash.GetMd5Hash(argo.OldPassword))
+            if (!argo.OldPassword.CheckPassword(dbres.Password))
             {
                 throw new TornetraException("کلمه عبور قدیمی معتبر نیست");
             }
 
-            dbres.Password = Md5Hash.GetMd5Hash(argo.Password);
+            dbres.Password = argo.Password.HashPassword();
             await db.SaveChangesAsync();
         }
 
@@ -64,7 +71,7 @@ namespace LibraryDbWeighbridg.Worker
                 throw new TornetraException("کاربر ارشد را نمی توانید از این طرق ویرایش کنید");
 
 
-            dbres.Password = Md5Hash.GetMd5Hash(pass);
+            dbres.Password = pass.HashPassword();
             await db.SaveChangesAsync();
         }
 
@@ -87,7 +94,7 @@ namespace LibraryDbWeighbridg.Worker
             {
                 UserName = argo.UserName,
                 NameFamily = argo.NameFamily,
-                Password = Md5Hash.GetMd5Hash(argo.Password),
+                Password = argo.Password.HashPassword(),
                 TypeUser = argo.TypeUser,
                 Valid = true
             });
