@@ -11,9 +11,14 @@ public class DatabaseFixture
 {
     public const string RootPassword = "123qwe!@#";
 
+    /// <summary>
+    /// The SQLite file named by appsettings.json, in the test output folder.
+    /// </summary>
+    public static readonly string DbFile = Path.Combine(AppContext.BaseDirectory, "weighbridge-tests.db");
+
     public DatabaseFixture()
     {
-        File.Delete(Path.Combine(AppContext.BaseDirectory, "weighbridge-tests.db"));
+        File.Delete(DbFile);
         ClassMigrate.MigrateDb();
         WaitFor(() => new ClassUser().LoginUser(new UserLoginModel { Username = "root", Password = RootPassword }).GetAwaiter().GetResult());
     }

@@ -16,7 +16,7 @@ public class LocalUserTests
 
     private static string StoredPassword(string userName, string setTo = null)
     {
-        using var con = new SqliteConnection("Data Source=" + Path.Combine(AppContext.BaseDirectory, "weighbridge-tests.db"));
+        using var con = new SqliteConnection("Data Source=" + DatabaseFixture.DbFile);
         con.Open();
         using var cmd = con.CreateCommand();
         cmd.CommandText = setTo == null ? "SELECT Password FROM TblUserDs WHERE UserName = $name" : "UPDATE TblUserDs SET Password = $pass WHERE UserName = $name";
