@@ -725,9 +725,9 @@ namespace WpfControlLibraryLPR_WELNOFEN
             }
             // Opens the region editor on the current frame; after it closes, its SetRoi is always
             // taken and written to the file, even if Set was never pressed.
-            SetRect dd = new SetRect(_framLpr, LPRRectSetN, LPRRectCheang);
-            dd.ShowDialog();
-            LPRRectSetN = new Rectangle(dd.SetRoi.X, dd.SetRoi.Y, dd.SetRoi.Width, dd.SetRoi.Height);
+            SetRect setRectWindow = new SetRect(_framLpr, LPRRectSetN, LPRRectCheang);
+            setRectWindow.ShowDialog();
+            LPRRectSetN = new Rectangle(setRectWindow.SetRoi.X, setRectWindow.SetRoi.Y, setRectWindow.SetRoi.Width, setRectWindow.SetRoi.Height);
             SaveRect(LPRRectSetN);
         }
         public void SaveRect(Rectangle rect)
