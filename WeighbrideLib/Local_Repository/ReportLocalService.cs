@@ -107,10 +107,10 @@ public class ReportLocalService:IReportService
     {
         // Starting from an empty sequence means that if the generic catch below swallows an error,
         // the loop yields no items instead of failing.
-        IAsyncEnumerable<WeighbridgeRowReport> serverDevices = AsyncEnumerable.Empty<WeighbridgeRowReport>();
+        IAsyncEnumerable<WeighbridgeRowReport> reports = AsyncEnumerable.Empty<WeighbridgeRowReport>();
         try
         {
-             serverDevices = reportService.ReportsEndTaskCartable(count);
+             reports = reportService.ReportsEndTaskCartable(count);
 
         }
         catch (TornetraException e)
@@ -126,7 +126,7 @@ public class ReportLocalService:IReportService
 
         // Only the call that builds the sequence is inside the try; errors raised while items are
         // read here reach the caller without logging or wrapping.
-        await foreach (var item in serverDevices)
+        await foreach (var item in reports)
         {
             yield return item;
         }
@@ -136,10 +136,10 @@ public class ReportLocalService:IReportService
 
     public async IAsyncEnumerable<LoadingEmptyReport> GetLoadingCartableList()
     {
-        IAsyncEnumerable<LoadingEmptyReport> serverDevices = AsyncEnumerable.Empty<LoadingEmptyReport>();
+        IAsyncEnumerable<LoadingEmptyReport> reports = AsyncEnumerable.Empty<LoadingEmptyReport>();
         try
         {
-            serverDevices = reportService.CartableLoading();
+            reports = reportService.CartableLoading();
 
         }
         catch (TornetraException e)
@@ -154,7 +154,7 @@ public class ReportLocalService:IReportService
             throw new Exception("خطا در دریافت کارتابل بارگیری");
         }
 
-        await foreach (var item in serverDevices)
+        await foreach (var item in reports)
         {
             yield return item;
         }
@@ -163,12 +163,12 @@ public class ReportLocalService:IReportService
 
     public async IAsyncEnumerable<WeighbridgeRowReport?> GetReport(FilterDbReport filter)
     {
-        IAsyncEnumerable<WeighbridgeRowReport> serverDevices = AsyncEnumerable.Empty<WeighbridgeRowReport>();
+        IAsyncEnumerable<WeighbridgeRowReport> reports = AsyncEnumerable.Empty<WeighbridgeRowReport>();
         try
         {
              // The filter goes straight to Reports; failures other than TornetraException are
              // logged and give an empty result, as in GetEndTaskCartableReport.
-             serverDevices = reportService.Reports(filter);
+             reports = reportService.Reports(filter);
 
         }
         catch (TornetraException e)
@@ -180,7 +180,7 @@ public class ReportLocalService:IReportService
             LogSvave.WriteLog("GetAllReports", e);
         }
 
-        await foreach (var item in serverDevices)
+        await foreach (var item in reports)
         {
             yield return item;
         }
@@ -190,10 +190,10 @@ public class ReportLocalService:IReportService
 
     public async IAsyncEnumerable<UnLoadingReport> GetUnloadingCartableList()
     {
-        IAsyncEnumerable<UnLoadingReport> serverDevices = AsyncEnumerable.Empty<UnLoadingReport>();
+        IAsyncEnumerable<UnLoadingReport> reports = AsyncEnumerable.Empty<UnLoadingReport>();
         try
         {
-            serverDevices = reportService.CartableUnLoading();
+            reports = reportService.CartableUnLoading();
 
         }
         catch (TornetraException e)
@@ -207,7 +207,7 @@ public class ReportLocalService:IReportService
             throw new Exception("خطا در دریافت کارتابل تخلیه");
         }
 
-        await foreach (var item in serverDevices)
+        await foreach (var item in reports)
         {
             yield return item;
         }
