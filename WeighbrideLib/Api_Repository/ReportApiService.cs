@@ -19,9 +19,9 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.PostAsJsonAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/ReportCount", filter);
+            var response = await httpClient.PostAsJsonAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/ReportCount", filter);
 
-            return await new ApiResult<int>().GetResultAsObject(request);
+            return await new ApiResult<int>().GetResultAsObject(response);
         }
 
 
@@ -29,18 +29,18 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/GetDocumentById?documentId={documentId}");
+            var response = await httpClient.GetAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/GetDocumentById?documentId={documentId}");
 
-            return await new ApiResult<WeighbridgeRowReport>().GetResultAsObject(request);
+            return await new ApiResult<WeighbridgeRowReport>().GetResultAsObject(response);
         }
 
         public async Task<IEnumerable<string>> GetStoreList()
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/StoreList");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/StoreList");
 
-            return await new ApiResult<string>().GetReusltAsList(request);
+            return await new ApiResult<string>().GetReusltAsList(response);
         }
 
 
@@ -49,18 +49,18 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/ProdouctList");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/ProdouctList");
 
-            return await new ApiResult<string>().GetReusltAsList(request);
+            return await new ApiResult<string>().GetReusltAsList(response);
         }
 
         public async Task<IEnumerable<string>> GetSenderReciverList()
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/SenderReceiverList");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/SenderReceiverList");
 
-            return await new ApiResult<string>().GetReusltAsList(request);
+            return await new ApiResult<string>().GetReusltAsList(response);
         }
 
 
@@ -68,9 +68,9 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/TypeCargoVehicleList");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/TypeCargoVehicleList");
 
-            return await new ApiResult<string>().GetReusltAsList(request);
+            return await new ApiResult<string>().GetReusltAsList(response);
         }
 
 
@@ -82,10 +82,10 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/ReportsEndTaskCartable?argo={count}");
+            var response = await httpClient.GetAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Report/ReportsEndTaskCartable?argo={count}");
 
-            var api = new ApiResult<WeighbridgeRowReport>().GetReusltAsAsyncList(request);
-            await foreach (var item in api)
+            var reports = new ApiResult<WeighbridgeRowReport>().GetReusltAsAsyncList(response);
+            await foreach (var item in reports)
             {
                 yield return item;
             }
@@ -95,10 +95,10 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/CartableLoading");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/CartableLoading");
 
-            var api = new ApiResult<LoadingEmptyReport>().GetReusltAsAsyncList(request);
-            await foreach (var item in api)
+            var reports = new ApiResult<LoadingEmptyReport>().GetReusltAsAsyncList(response);
+            await foreach (var item in reports)
             {
                 yield return item;
             }
@@ -110,10 +110,10 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.PostAsJsonAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/Report", filter);
+            var response = await httpClient.PostAsJsonAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/Report", filter);
 
-            var api = new ApiResult<WeighbridgeRowReport>().GetReusltAsAsyncList(request);
-            await foreach (var item in api)
+            var reports = new ApiResult<WeighbridgeRowReport>().GetReusltAsAsyncList(response);
+            await foreach (var item in reports)
             {
                 yield return item;
             }
@@ -123,10 +123,10 @@ namespace WeighbrideLib.Api_Repository
         {
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
-            var request = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/CartableUnLoading");
+            var response = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Report/CartableUnLoading");
 
-            var api = new ApiResult<UnLoadingReport>().GetReusltAsAsyncList(request);
-            await foreach (var item in api)
+            var reports = new ApiResult<UnLoadingReport>().GetReusltAsAsyncList(response);
+            await foreach (var item in reports)
             {
                 yield return item;
             }
