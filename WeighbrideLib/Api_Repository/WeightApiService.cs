@@ -17,9 +17,9 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
              scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.DeleteAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/Remove?id={id}");
+            var response = await client.DeleteAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/Remove?id={id}");
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task EditDocument(WeighbridgeRowEdit argo, Guid id)
@@ -30,9 +30,9 @@ namespace WeighbrideLib.Api_Repository
             var content = new StringContent(JsonConvert.SerializeObject(argo), Encoding.UTF8, "application/json");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                  scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PatchAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/EditAll?id={id}", content);
+            var response = await client.PatchAsync($"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/EditAll?id={id}", content);
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task EditEmptyLoading(SubmitLoadingEmpty emptyLoading, Guid loadingId)
@@ -42,10 +42,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                  scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PutAsJsonAsync(
+            var response = await client.PutAsJsonAsync(
                 $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/EditLoadingEmpty?id={loadingId}", emptyLoading);
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task EditFullUnloading(SubmitUnLoadingFill fullUnloading, Guid unloadingId)
@@ -55,10 +55,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                        scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PutAsJsonAsync(
+            var response = await client.PutAsJsonAsync(
                 $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/EditUnLoadingFill?id={unloadingId}", fullUnloading);
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task<Guid> InsertEmptyLoading(SubmitLoadingEmpty emptyLoading)
@@ -68,10 +68,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                        scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PostAsJsonAsync(
+            var response = await client.PostAsJsonAsync(
                 TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertLoadingEmpty", emptyLoading);
 
-            return await new ApiResult<Guid>().GetResultAsObject(httpFilter);
+            return await new ApiResult<Guid>().GetResultAsObject(response);
         }
 
         public async Task InsertEmptyUnloading(SubmitUnLoadingEmpty emptyUnloading)
@@ -82,9 +82,9 @@ namespace WeighbrideLib.Api_Repository
             var content = new StringContent(JsonConvert.SerializeObject(emptyUnloading), Encoding.UTF8, "application/json");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
               scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PatchAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertUnLoadingEmpty", content);
+            var response = await client.PatchAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertUnLoadingEmpty", content);
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task InsertFullLoading(SubmitLoadingFill fullLoading)
@@ -95,9 +95,9 @@ namespace WeighbrideLib.Api_Repository
             var content = new StringContent(JsonConvert.SerializeObject(fullLoading), Encoding.UTF8, "application/json");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
              scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PatchAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertLoadingFill", content);
+            var response = await client.PatchAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertLoadingFill", content);
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async Task<Guid> InsertFullUnloading(SubmitUnLoadingFill fullUnloading)
@@ -107,10 +107,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
              scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PostAsJsonAsync(
+            var response = await client.PostAsJsonAsync(
                 TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertUnLoadingFill", fullUnloading);
 
-            return await new ApiResult<Guid>().GetResultAsObject(httpFilter);
+            return await new ApiResult<Guid>().GetResultAsObject(response);
         }
 
         public async Task<Guid> InsertTwowayLoading(WeighbridgeRowBase argo)
@@ -120,10 +120,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                     scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PostAsJsonAsync(
+            var response = await client.PostAsJsonAsync(
              TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/InsertLoadingTowWay", argo);
 
-            return await new ApiResult<Guid>().GetResultAsObject(httpFilter);
+            return await new ApiResult<Guid>().GetResultAsObject(response);
         }
 
         public async Task<Guid> AddImageToDocument(RelatedImgAdd image)
@@ -133,10 +133,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
               scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PostAsJsonAsync<RelatedImgAdd>(
+            var response = await client.PostAsJsonAsync<RelatedImgAdd>(
                 TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/AddRelatedImg", image);
 
-            return await new ApiResult<Guid>().GetResultAsObject(httpFilter);
+            return await new ApiResult<Guid>().GetResultAsObject(response);
         }
 
         public async Task<byte[]> GetDocumentImageById(Guid imageId)
@@ -144,10 +144,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
              scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.GetAsync(
+            var response = await client.GetAsync(
                 $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/GiveImageByte?idImage={imageId}");
 
-            return await new ApiResult<byte[]>().GetResultAsObject(httpFilter);
+            return await new ApiResult<byte[]>().GetResultAsObject(response);
         }
 
         public Task<string> GetImagePathById(Guid ImageId)
@@ -155,15 +155,15 @@ namespace WeighbrideLib.Api_Repository
             throw new TornetraException("این تابع فقط در حالت محلی صدا زده میشود");
         }
 
-        public async Task RemoveDocumentImage(Guid documentId)
+        public async Task RemoveDocumentImage(Guid imageId)
         {
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
             scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.DeleteAsync(
-                $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/RemoveRelatedImg?id={documentId}");
+            var response = await client.DeleteAsync(
+                $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/RemoveRelatedImg?id={imageId}");
 
-            await new ApiResult<string>().GetResultAsVoid(httpFilter);
+            await new ApiResult<string>().GetResultAsVoid(response);
         }
 
         public async IAsyncEnumerable<Guid> GetDocumentImages(Guid documentId)
@@ -171,11 +171,11 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
             scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.GetAsync(
+            var response = await client.GetAsync(
                 $"{TORNETRASettings.WeighBridgeApiBaseUrl}/Submit/ListImageOneWeight?idWeight={documentId}");
 
-            IAsyncEnumerable<Guid> myResult = new ApiResult<Guid>().GetReusltAsAsyncList(httpFilter);
-            await foreach (Guid item in myResult)
+            IAsyncEnumerable<Guid> images = new ApiResult<Guid>().GetReusltAsAsyncList(response);
+            await foreach (Guid item in images)
                 yield return item;
         }
 
@@ -184,10 +184,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
             scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.GetAsync(
+            var response = await client.GetAsync(
                 TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/GenerateUniqueDocumentNumber");
 
-            return await new ApiResult<long>().GetResultAsObject(httpFilter);
+            return await new ApiResult<long>().GetResultAsObject(response);
         }
 
         public async Task<IVehicleTraffic> GetPlateLastData(string plateNumber)
@@ -195,10 +195,10 @@ namespace WeighbrideLib.Api_Repository
             var client = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                  scheme: "Bearer", parameter: TORNETRASettings.WeighbridgeToken);
-            var httpFilter = await client.PostAsJsonAsync(
+            var response = await client.PostAsJsonAsync(
                 TORNETRASettings.WeighBridgeApiBaseUrl + "/Submit/GetPlateLastData", plateNumber);
 
-            return await new ApiResult<VehicleTraffic>().GetResultAsObject(httpFilter);
+            return await new ApiResult<VehicleTraffic>().GetResultAsObject(response);
         }
     }
 }
