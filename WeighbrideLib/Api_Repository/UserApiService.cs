@@ -20,7 +20,7 @@ namespace WeighbrideLib.Api_Repository
         }
         public async Task<UserLoginResponseModel> AuthenticateApi(UserLoginModel loginModel)
         {
-            var attr = new ValidatorAtrrbute<UserLoginModel>(loginModel);
+            _ = new ValidatorAtrrbute<UserLoginModel>(loginModel);
             var res = await _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted").PostAsJsonAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/UserSoft/LoginUser", loginModel);
             return await new ApiResult<UserLoginResponseModel>().GetResultAsObject(res);
         }
@@ -77,10 +77,10 @@ namespace WeighbrideLib.Api_Repository
             var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
             httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", TORNETRASettings.WeighbridgeToken);
             var res = await httpClient.GetAsync(TORNETRASettings.WeighBridgeApiBaseUrl + "/UserSoft/List");
-            var ls = new ApiResult<UserSofANPR>().GetReusltAsAsyncList(res);
-            await foreach (var i in ls)
+            var users = new ApiResult<UserSofANPR>().GetReusltAsAsyncList(res);
+            await foreach (var user in users)
             {
-                yield return i;
+                yield return user;
             }
         }
     }
