@@ -12,8 +12,6 @@ namespace WeighbrideLib.Api_Repository;
 
 public class ExamineApiService : ApiServiceBase, IExamineService
 {
-    #region คู่มือการทดลอง
-    #region #1 Definition ผู้รับผิดชอบคู่มือ
     public ExamineApiService(IHttpClientFactory httpClientFactory) : base(httpClientFactory)
     {
     }
@@ -57,9 +55,7 @@ public class ExamineApiService : ApiServiceBase, IExamineService
 
         return await new ApiResult<int>().GetResultAsObject(result);
     }
-    #endregion
 
-    #region #2 Definition การทดลอง
     public async Task AddExperiment(ExamBase experiment)
     {
         _ = new ValidatorAtrrbute<ExamBase>(experiment);
@@ -89,10 +85,7 @@ public class ExamineApiService : ApiServiceBase, IExamineService
 
         await new ApiResult<String>().GetResultAsVoid(result);
     }
-    #endregion
-    #endregion
 
-    #region รายงาน
     public async IAsyncEnumerable<IExamReport> GetExperimentReport(ReportExamFilter filter)
     {
         var httpClient = _httpClientFactory.CreateClient("HttpClientWithSSLUntrusted");
@@ -122,5 +115,4 @@ public class ExamineApiService : ApiServiceBase, IExamineService
         await foreach (var item in new ApiResult<ExamReport>().GetReusltAsAsyncList(result))
             yield return item;
     }
-    #endregion
 }
