@@ -282,8 +282,7 @@ namespace WeighbridgeWpf.Windows
         {
             try
             {
-                var document = await reportService.GetDocumentById(fullLoading.Id);
-                return document;
+                return await reportService.GetDocumentById(fullLoading.Id);
             }
             catch (TornetraException error)
             {
