@@ -420,7 +420,7 @@ namespace WeighbridgeWpf.Windows.TwoWay
                 if (document is null) return;
 
 
-                StimulReportModel MyClass = new StimulReportModel
+                StimulReportModel model = new StimulReportModel
                 {
 
                     وزن_پر = document.FullWeight,
@@ -465,7 +465,7 @@ namespace WeighbridgeWpf.Windows.TwoWay
                 report.Load(@"Report\TwowayRemittance.mrt");
                 // The names given to RegData must match the data source names used inside the .mrt
                 // template, or those fields print empty.
-                report.RegData("قبض دوطرفه", MyClass);
+                report.RegData("قبض دوطرفه", model);
                 report.RegData("تاریخ روز", new
                 {
                     تاریخ_روز = DateTime.Now.ToFa("B")
