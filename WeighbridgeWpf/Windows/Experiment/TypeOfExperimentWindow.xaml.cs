@@ -71,17 +71,17 @@ namespace WeighbridgeWpf.Windows.Experiment
         private void btnAddNewTypeOfExperiment_Click(object sender, RoutedEventArgs e)
         {
             // Add mode: the false flag, a new ExamFormeBase and an Id of 0.
-            AddEditTypeOfExperimentWindow addEditExperminetWindow = new(examineService, false, new ExamFormeBase(), 0);
-            addEditExperminetWindow.showMessage += ShowSnackbarMessage;
-            addEditExperminetWindow.ShowDialog();
+            AddEditTypeOfExperimentWindow addEditTypeOfExperimentWindow = new(examineService, false, new ExamFormeBase(), 0);
+            addEditTypeOfExperimentWindow.showMessage += ShowSnackbarMessage;
+            addEditTypeOfExperimentWindow.ShowDialog();
         }
 
         private void btnEditTypeOfExperiment_Click(object sender, RoutedEventArgs e)
         {
             // Edit mode: passes the selected row object itself together with its Id.
-            AddEditTypeOfExperimentWindow addEditExperminetWindow = new(examineService, true, selectedExperimentType, selectedExperimentType.Id);
-            addEditExperminetWindow.showMessage += ShowSnackbarMessage;
-            addEditExperminetWindow.ShowDialog();
+            AddEditTypeOfExperimentWindow addEditTypeOfExperimentWindow = new(examineService, true, selectedExperimentType, selectedExperimentType.Id);
+            addEditTypeOfExperimentWindow.showMessage += ShowSnackbarMessage;
+            addEditTypeOfExperimentWindow.ShowDialog();
         }
 
         private void btnDeleteTypeOfExperiment_Click(object sender, RoutedEventArgs e)
@@ -107,11 +107,11 @@ namespace WeighbridgeWpf.Windows.Experiment
             dgTypeOfExperiment.ItemsSource = null;
             try
             {
-                await foreach (var experiment in examineService.GetExperimentsTypesList())
+                await foreach (var experimentType in examineService.GetExperimentsTypesList())
                 {
-                    if (experiment is not null)
+                    if (experimentType is not null)
                     {
-                        experimentTypeList.Add(experiment);
+                        experimentTypeList.Add(experimentType);
                         // Reattaches the same collection on each item; if nothing arrives the grid
                         // keeps a null source.
                         dgTypeOfExperiment.ItemsSource = experimentTypeList;
