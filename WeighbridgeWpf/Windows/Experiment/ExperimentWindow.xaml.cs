@@ -72,13 +72,13 @@ namespace WeighbridgeWpf.Windows.Experiment
                 if (expertOpinion.ExportExamTokFrejectNnotset.HasValue)
                 {
                     if (expertOpinion.ExportExamTokFrejectNnotset.GetValueOrDefault())
-                        rbPass.IsChecked = new Nullable<bool>(true);
+                        rbPass.IsChecked = true;
                     else
-                        rbNotPass.IsChecked = new Nullable<bool>(true);
+                        rbNotPass.IsChecked = true;
                 }
                 else
                 {
-                    rbUnset.IsChecked = new Nullable<bool>(true);
+                    rbUnset.IsChecked = true;
                 }
             }
         }
