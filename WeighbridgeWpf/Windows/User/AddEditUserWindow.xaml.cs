@@ -168,9 +168,9 @@ namespace WeighbridgeWpf.Windows.User
         {
             Dictionary<UserRole, string> dict = new();
 
-            foreach (UserRole suit in Enum.GetValues(typeof(UserRole)).Cast<UserRole>())
+            foreach (UserRole role in Enum.GetValues(typeof(UserRole)).Cast<UserRole>())
             {
-                dict.Add(suit, EnumTranslator.GetDisplayName(suit));
+                dict.Add(role, EnumTranslator.GetDisplayName(role));
             }
 
             cmbUserType.ItemsSource = dict;
