@@ -37,10 +37,10 @@ namespace WeighbridgeWpf.Windows
         private readonly Guid loadId;
         SubmitLoadingEmpty emptyLoading;
         /// <summary>
-        /// New-record constructor; pl1 and pl2 are the front and back ANPR cameras and may be null,
+        /// New-record constructor; anpr1 and anpr2 are the front and back ANPR cameras and may be null,
         /// in which case the plates are typed by hand.
         /// </summary>
-        public AddEmptyLoadingWindow(IWeightService weightService, SubmitLoadingEmpty emptyLoading, Guid loadId, UserControl_WPF_WELNOFEN_ANPR pl1, UserControl_WPF_WELNOFEN_ANPR pl2)
+        public AddEmptyLoadingWindow(IWeightService weightService, SubmitLoadingEmpty emptyLoading, Guid loadId, UserControl_WPF_WELNOFEN_ANPR anpr1, UserControl_WPF_WELNOFEN_ANPR anpr2)
         {
             InitializeComponent();
             this.weightService = weightService;
@@ -49,8 +49,8 @@ namespace WeighbridgeWpf.Windows
             this.loadId = loadId;
             this.emptyLoading.EmptyWeight = TORNETRASettings.DigitalWeight;
             DataContext = this.emptyLoading;
-            _anpr1 = pl1;
-            _anpr2 = pl2;
+            _anpr1 = anpr1;
+            _anpr2 = anpr2;
             if (TORNETRASettings.appSettings.IsBackPlateRequired==false)
             {
                 stpBackPlate.Visibility=Visibility.Collapsed;
