@@ -79,15 +79,15 @@ public partial class WPF_TORNETRA_Plate
         {
             // Null becomes empty, so short input falls through to the defaults below and never
             // reaches Substring.
-            var p = value;
-            p = string.IsNullOrEmpty(p) ? string.Empty : p;
+            var plate = value;
+            plate = string.IsNullOrEmpty(plate) ? string.Empty : plate;
             // Each slice is taken only if the string is long enough. For example "12ب34567" gives
             // "12", "ب", "345", "67" before conversion, while "12ب" keeps its first two parts and
             // gets the zero defaults for parts three and four.
-            var part_1 = p.Length >= 2 ? ControlPlate.ToFaNumber(p.Substring(0, 2)) : "۰۰";
-            var part_2 = p.Length >= 3 ? ControlPlate.ToFaNumber(p.Substring(2, 1)) : "?";
-            var part_3 = p.Length >= 6 ? ControlPlate.ToFaNumber(p.Substring(3, 3)) : "۰۰۰";
-            var part_4 = p.Length >= 8 ? ControlPlate.ToFaNumber(p.Substring(6, 2)) : "۰۰";
+            var part_1 = plate.Length >= 2 ? ControlPlate.ToFaNumber(plate.Substring(0, 2)) : "۰۰";
+            var part_2 = plate.Length >= 3 ? ControlPlate.ToFaNumber(plate.Substring(2, 1)) : "?";
+            var part_3 = plate.Length >= 6 ? ControlPlate.ToFaNumber(plate.Substring(3, 3)) : "۰۰۰";
+            var part_4 = plate.Length >= 8 ? ControlPlate.ToFaNumber(plate.Substring(6, 2)) : "۰۰";
             // Called from another thread, the assignment is sent to the UI thread with
             // Dispatcher.Invoke, which waits for it to finish; the WinForms MethodInvoker only
             // serves as the delegate type.
