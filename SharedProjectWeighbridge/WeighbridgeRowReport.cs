@@ -15,8 +15,8 @@ public class WeighbridgeRowReport : WeighbridgeRow
         {
                 // Open records count from LoginDate to now, while finished ones use the span
                 // between login and logout, absolute in both cases.
-                TimeSpan takl = !TaskEnd ? (DateTime.Now - LoginDate).Duration() : (LoginDate - LogOutDate).Duration();
-            return takl.ToString("dd\\.hh\\:mm");
+                TimeSpan duration = !TaskEnd ? (DateTime.Now - LoginDate).Duration() : (LoginDate - LogOutDate).Duration();
+            return duration.ToString("dd\\.hh\\:mm");
         }
     }
 
