@@ -30,15 +30,15 @@ namespace LibraryDbWeighbridg.Model
                 {
                     ConfigurationBuilder builder = new ConfigurationBuilder();
 
-                    String directoryBase = string.Empty;
+                    String settingsPath = string.Empty;
 
                     // The path is built from the assembly's location, not the current working
                     // directory.
-                    directoryBase = Path.Combine(Path.GetDirectoryName
+                    settingsPath = Path.Combine(Path.GetDirectoryName
                                   (Assembly.GetExecutingAssembly().Location), "appsettings.json");
                     // Passing false makes the file required, so a missing appsettings.json throws
                     // here.
-                    builder.AddJsonFile(directoryBase, false);
+                    builder.AddJsonFile(settingsPath, false);
                     // Reads the TornetraSettings:UrlSql key. If the key is absent, _con stays empty
                     // and the next context instance rereads the file.
                     _con=builder.Build().GetSection("TornetraSettings").GetSection("UrlSql").Value;
