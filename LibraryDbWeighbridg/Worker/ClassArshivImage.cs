@@ -43,8 +43,7 @@ internal static class ClassArshivImage
     {
         // Collapses doubled backslashes, such as the pair left when BaseDirectory already ends in
         // a separator.
-        var valuronNew = argo.Replace("\\\\", "\\");
-        return valuronNew;
+        return argo.Replace("\\\\", "\\");
     }
     public static string SaveImgeByte(this byte[] byteArrayIn)
     {
