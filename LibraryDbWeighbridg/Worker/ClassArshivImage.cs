@@ -55,32 +55,32 @@ internal static class ClassArshivImage
 
 
         //تشکیل هسته اصلی مسیر موردنظر برای تعیین مسیر نهایی 
-        var input = _phat;
+        var path = _phat;
 
 
 
 
         //تشکیل مسیر کامل برای ذخیره سازی
-        input += $@"\{timeNow.Year}\{timeNow.Month}\{timeNow.Day}\{timeNow.Hour}";
+        path += $@"\{timeNow.Year}\{timeNow.Month}\{timeNow.Day}\{timeNow.Hour}";
         //فرمت صحیح
-        input = ReplaceSlash(input);
+        path = ReplaceSlash(path);
 
 
-        if (!Directory.Exists(input))
+        if (!Directory.Exists(path))
         {
-            Directory.CreateDirectory(input);
+            Directory.CreateDirectory(path);
         }
         //تشکیل مسیر کامل برای ذخیره سازی
-        input += $@"\{_plus++}_{timeNow.Ticks}.jpg";
+        path += $@"\{_plus++}_{timeNow.Ticks}.jpg";
         // The name combines the prefix with DateTime ticks and always ends in .jpg. The bytes
         // themselves are written unchanged.
-        input = ReplaceSlash(input);
+        path = ReplaceSlash(path);
 
 
 
         // Overwrites any existing file at this path.
-        File.WriteAllBytes(input, byteArrayIn);
-        return input;
+        File.WriteAllBytes(path, byteArrayIn);
+        return path;
 
     }
 
@@ -101,11 +101,11 @@ internal static class ClassArshivImage
 
             using var image = new Bitmap(phat);
 
-            using MemoryStream m = new();
+            using MemoryStream stream = new();
 
             // Re-encodes the image as PNG, whatever format it was stored in.
-            image.Save(m, ImageFormat.Png);
-            return m.ToArray();
+            image.Save(stream, ImageFormat.Png);
+            return stream.ToArray();
 
         }
         catch (Exception)
