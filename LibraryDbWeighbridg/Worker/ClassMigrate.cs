@@ -33,17 +33,17 @@ namespace LibraryDbWeighbridg.Worker
         public static async Task<IVehicleTraffic?> LastViehicelTraffic(this string plateNumber)
         {
             using var db = new ModelDb();
-            var p = await db.TblWeight.AsNoTracking().OrderByDescending(i => i.LogOutDate).FirstOrDefaultAsync(i => i.PlateNumber == plateNumber);
-            if (p == null)
+            var lastWeigh = await db.TblWeight.AsNoTracking().OrderByDescending(i => i.LogOutDate).FirstOrDefaultAsync(i => i.PlateNumber == plateNumber);
+            if (lastWeigh == null)
                 return null;
             return new VehicleTraffic()
             {
                 PlateNumber = plateNumber,
-                NameDriver = p.NameDriver,
-                NationalCodeDriver = p.NationalCodeDriver,
-                PlateNumberBack = p.PlateNumberBack,
-                TransitNumber = p.TransitNumber,
-                TypeCargoVehicle = p.TypeCargoVehicle,
+                NameDriver = lastWeigh.NameDriver,
+                NationalCodeDriver = lastWeigh.NationalCodeDriver,
+                PlateNumberBack = lastWeigh.PlateNumberBack,
+                TransitNumber = lastWeigh.TransitNumber,
+                TypeCargoVehicle = lastWeigh.TypeCargoVehicle,
             };
         }
 
@@ -61,10 +61,10 @@ namespace LibraryDbWeighbridg.Worker
         public static void SenderReceiverReload()
         {
             using var db = new ModelDb();
-            List<string> zw = db.TblWeight.AsNoTracking().Where(i => !string.IsNullOrEmpty(i.SenderName)).Select(i => i.SenderName).GroupBy(i => i).Select(i => i.Key).ToList();
-            List<string> w = db.TblWeight.AsNoTracking().Where(i => !string.IsNullOrEmpty(i.ReceiverName)).Select(i => i.ReceiverName).GroupBy(i => i).Select(i => i.Key).ToList();
-            zw.AddRange(w);
-            _senderReceiverList = zw.GroupBy(i => i).Select(i => i.Key).ToList();
+            List<string> senders = db.TblWeight.AsNoTracking().Where(i => !string.IsNullOrEmpty(i.SenderName)).Select(i => i.SenderName).GroupBy(i => i).Select(i => i.Key).ToList();
+            List<string> receivers = db.TblWeight.AsNoTracking().Where(i => !string.IsNullOrEmpty(i.ReceiverName)).Select(i => i.ReceiverName).GroupBy(i => i).Select(i => i.Key).ToList();
+            senders.AddRange(receivers);
+            _senderReceiverList = senders.GroupBy(i => i).Select(i => i.Key).ToList();
         }
 
         public static void TypeCargoVehicleReload()
