@@ -11,24 +11,22 @@ namespace LibraryDbWeighbridg.Worker
         public async Task<UserSofANPR> LoginUser(UserLoginModel userLogin)
         {
             using ModelDb db = new();
-            var argo = await db.TblUserDs.FirstOrDefaultAsync(i =>
+            var user = await db.TblUserDs.FirstOrDefaultAsync(i =>
                     i.UserName == userLogin.Username)
                 ;
-            if (argo == null || !userLogin.Password.CheckPassword(argo.Password))
+            if (user == null || !userLogin.Password.CheckPassword(user.Password))
             {
                 throw new TornetraException("نام کاربری یا کلمه عبور نادرست است");
             }
 
             // A hash stored in the old unsalted form is replaced at the first login.
-            if (argo.Password.IsOldPasswordHash())
+            if (user.Password.IsOldPasswordHash())
             {
-                argo.Password = userLogin.Password.HashPassword();
+                user.Password = userLogin.Password.HashPassword();
                 await db.SaveChangesAsync();
             }
 
-            var ret = new UserSofANPR() { UserName = argo.UserName, NameFamily = argo.NameFamily, IdUser = argo.IdUser, Password = "-", TypeUser = argo.TypeUser, Valid = argo.Valid };
-
-            return ret;
+            return new UserSofANPR() { UserName = user.UserName, NameFamily = user.NameFamily, IdUser = user.IdUser, Password = "-", TypeUser = user.TypeUser, Valid = user.Valid };
         }
 
         public async Task CheangPass(CheangPass argo, short iduser)
@@ -88,9 +86,7 @@ namespace LibraryDbWeighbridg.Worker
                 throw new TornetraException("نام کاربری تکراری است");
             }
 
-            var res = db.TblUserDs;
-
-            await res.AddAsync(new()
+            await db.TblUserDs.AddAsync(new()
             {
                 UserName = argo.UserName,
                 NameFamily = argo.NameFamily,
@@ -158,7 +154,7 @@ namespace LibraryDbWeighbridg.Worker
         {
             using ModelDb db = new();
 
-            var argo = await db.TblUserDs.Select(i => new UserSofANPR()
+            var user = await db.TblUserDs.Select(i => new UserSofANPR()
             {
                 IdUser = i.IdUser,
                 UserName = i.UserName,
@@ -169,18 +165,18 @@ namespace LibraryDbWeighbridg.Worker
 
             }).FirstOrDefaultAsync(i => i.IdUser == idUser);
 
-            if (argo == null)
+            if (user == null)
             {
                 throw new TornetraException("عدم توانایی در تشخیص کاربر");
             }
 
-            return argo;
+            return user;
         }
         public async IAsyncEnumerable<UserSofANPR> List()
         {
 
             using ModelDb db = new();
-            await foreach (var i in db.TblUserDs.Select(i => new UserSofANPR()
+            await foreach (var user in db.TblUserDs.Select(i => new UserSofANPR()
             {
                 IdUser = i.IdUser,
                 UserName = i.UserName,
@@ -191,7 +187,7 @@ namespace LibraryDbWeighbridg.Worker
 
             }).AsAsyncEnumerable())
             {
-                yield return i;
+                yield return user;
             }
 
 
