@@ -176,12 +176,12 @@ namespace LibraryDbWeighbridg.Worker
             using ModelDb db = new();
             // The weighing ticket is looked up by IdWeigh; both export fields are overwritten
             // together on every call.
-            TblWeighbridge? db1 = await db.TblWeight.FirstOrDefaultAsync(i => i.Id == argo.IdWeigh);
-            if (db1 == null)
+            TblWeighbridge? tblWeighbridge = await db.TblWeight.FirstOrDefaultAsync(i => i.Id == argo.IdWeigh);
+            if (tblWeighbridge == null)
                 throw new TornetraException("کد بار ارسالی یافت نشد");
 
-            db1.ExportDis = argo.ExportDis;
-            db1.ExportExamTokFrejectNnotset = argo.ExportExamTokFrejectNnotset;
+            tblWeighbridge.ExportDis = argo.ExportDis;
+            tblWeighbridge.ExportExamTokFrejectNnotset = argo.ExportExamTokFrejectNnotset;
             await db.SaveChangesAsync();
         }
 
