@@ -121,7 +121,7 @@ public class ClassReport
 
         // The Select is translated into the SQL query, so only the listed columns are read from
         // the database.
-        await foreach (var tblWeighbridge in db.TblWeight.AsNoTracking()
+        await foreach (var report in db.TblWeight.AsNoTracking()
                            .Where(i => !i.TaskEnd && i.TypeDocument == WeighType.Loading)
                            .OrderBy(i => i.LoginDate).Select(i => new LoadingEmptyReport
                            {
@@ -140,7 +140,7 @@ public class ClassReport
                                ExportExamTokFrejectNnotset = i.ExportExamTokFrejectNnotset,
                                ExportDis = i.ExportDis,
                                MobileNumber = i.MobileNumber
-                           }).AsAsyncEnumerable()) yield return tblWeighbridge;
+                           }).AsAsyncEnumerable()) yield return report;
     }
 
     /// <summary>
@@ -152,7 +152,7 @@ public class ClassReport
     {
         using var db = new ModelDb();
 
-        await foreach (var tblWeighbridge in db.TblWeight.AsNoTracking()
+        await foreach (var report in db.TblWeight.AsNoTracking()
                            .Where(i => !i.TaskEnd && i.TypeDocument == WeighType.UnLoading)
                            .OrderBy(i => i.LoginDate).Select(i => new UnLoadingReport
                            {
@@ -177,7 +177,7 @@ public class ClassReport
                                ExportExamTokFrejectNnotset = i.ExportExamTokFrejectNnotset,
                                ExportDis = i.ExportDis,
                                MobileNumber = i.MobileNumber
-                           }).AsAsyncEnumerable()) yield return tblWeighbridge;
+                           }).AsAsyncEnumerable()) yield return report;
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class ClassReport
         // has no defined row order; for example, Skip 20 and Take 10 yield the 21st to 30th
         // matching rows by login time, and rows with equal LoginDate may change order between
         // calls.
-        await foreach (var tblWeighbridge in Filter(filter, db)
+        await foreach (var report in Filter(filter, db)
                            .OrderBy(i => i.LoginDate)
                            .Skip(filter.Skip)
                            .Take(filter.Take)
@@ -224,7 +224,7 @@ public class ClassReport
                                MobileNumber = i.MobileNumber,
                                ExportExamTokFrejectNnotset = i.ExportExamTokFrejectNnotset,
                                ExportDis = i.ExportDis
-                           }).AsAsyncEnumerable()) yield return tblWeighbridge;
+                           }).AsAsyncEnumerable()) yield return report;
     }
 
     /// <summary>
@@ -237,7 +237,7 @@ public class ClassReport
 
         // No date or field filter applies here, only TaskEnd, so countLast 5 returns the last five
         // finished weighings of any type.
-        await foreach (var tblWeighbridge in db.TblWeight.AsNoTracking()
+        await foreach (var report in db.TblWeight.AsNoTracking()
                            .Where(i => i.TaskEnd)
                            .OrderByDescending(i => i.LogOutDate)
                            .Take(countLast)
@@ -269,6 +269,6 @@ public class ClassReport
                                ExportExamTokFrejectNnotset = i.ExportExamTokFrejectNnotset,
                                ExportDis = i.ExportDis,
                                MobileNumber = i.MobileNumber
-                           }).AsAsyncEnumerable()) yield return tblWeighbridge;
+                           }).AsAsyncEnumerable()) yield return report;
     }
 }
