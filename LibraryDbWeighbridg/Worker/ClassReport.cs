@@ -31,25 +31,25 @@ public class ClassReport
     {
         // Only finished weighings qualify, and both date bounds are exclusive: a record logged in
         // exactly at StartDate or logged out exactly at EndDate is left out.
-        var start = db.TblWeight.AsNoTracking().Where(i =>
+        var query = db.TblWeight.AsNoTracking().Where(i =>
             i.TaskEnd && i.LoginDate > filter.StartDate && i.LogOutDate < filter.EndDate);
 
         // Each text filter applies only when it is neither null nor empty, so an empty value means
         // "any"; when applied it is an exact equality match, not a partial search.
         if (!string.IsNullOrEmpty(filter.ProdouctName))
-            start = start.Where(i => i.ProdouctName == filter.ProdouctName);
-        if (!string.IsNullOrEmpty(filter.PlateNumber)) start = start.Where(i => i.PlateNumber == filter.PlateNumber);
-        if (!string.IsNullOrEmpty(filter.SenderName)) start = start.Where(i => i.SenderName == filter.SenderName);
+            query = query.Where(i => i.ProdouctName == filter.ProdouctName);
+        if (!string.IsNullOrEmpty(filter.PlateNumber)) query = query.Where(i => i.PlateNumber == filter.PlateNumber);
+        if (!string.IsNullOrEmpty(filter.SenderName)) query = query.Where(i => i.SenderName == filter.SenderName);
         if (!string.IsNullOrEmpty(filter.ReceiverName))
-            start = start.Where(i => i.ReceiverName == filter.ReceiverName);
+            query = query.Where(i => i.ReceiverName == filter.ReceiverName);
         if (!string.IsNullOrEmpty(filter.TypeCargoVehicle))
-            start = start.Where(i => i.TypeCargoVehicle == filter.TypeCargoVehicle);
-        if (!string.IsNullOrEmpty(filter.Store)) start = start.Where(i => i.Store == filter.Store);
+            query = query.Where(i => i.TypeCargoVehicle == filter.TypeCargoVehicle);
+        if (!string.IsNullOrEmpty(filter.Store)) query = query.Where(i => i.Store == filter.Store);
         // A null document type or WeighType.All skips this condition, so both loading and
         // unloading records pass; any other value must match exactly.
         if (filter.TypeDocument != WeighType.All && filter.TypeDocument != null)
-            start = start.Where(i => i.TypeDocument == filter.TypeDocument);
-        return start;
+            query = query.Where(i => i.TypeDocument == filter.TypeDocument);
+        return query;
     }
 
     /// <summary>
