@@ -99,38 +99,38 @@ public class ClassSubmitWeight
 
         using ModelDb db = new ModelDb();
 
-        var vl = db.TblWeight.FirstOrDefault(i => i.Id == argo.Id);
+        var row = db.TblWeight.FirstOrDefault(i => i.Id == argo.Id);
 
-        if (vl is null)
+        if (row is null)
         {
             throw new TornetraException("کد ارسالی معتبر نیست");
         }
 
-        if (vl.TypeDocument != WeighType.UnLoading)
+        if (row.TypeDocument != WeighType.UnLoading)
         {
-            throw new TornetraException("سند از نوع " + vl.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
+            throw new TornetraException("سند از نوع " + row.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
         }
 
         // The stored full weight minus the new empty weight must be at least 100. For example,
         // with 25000 stored, an empty weight of 24950 leaves 50 and is rejected, while 14950
         // leaves 10050 and passes. This check runs before the TaskEnd check, so a finished row
         // with a bad weight reports the weight error.
-        if (vl.FullWeight - argo.EmptyWeight < 100)
+        if (row.FullWeight - argo.EmptyWeight < 100)
         {
             throw new TornetraException("اختلاف وزن خالی و وزن پر حداقل 100 کیلو مجاز است");
         }
 
-        if (vl.TaskEnd == true)
+        if (row.TaskEnd == true)
         {
             throw new TornetraException("فرایند پایان یافته از این بخش قابل ثبت نیست");
         }
 
         // LogOutDate replaces the MaxValue set at insert. Setting TaskEnd to true closes the row,
         // which frees the plate for new inserts and leaves EditAll as the only way to edit it.
-        vl.LogOutDate = DateTime.Now;
-        vl.EmptyWeight = argo.EmptyWeight;
-        vl.Mony = argo.Mony;
-        vl.TaskEnd = true;
+        row.LogOutDate = DateTime.Now;
+        row.EmptyWeight = argo.EmptyWeight;
+        row.Mony = argo.Mony;
+        row.TaskEnd = true;
 
 
         await db.SaveChangesAsync();
@@ -148,46 +148,46 @@ public class ClassSubmitWeight
 
         using ModelDb db = new ModelDb();
 
-        var vl = db.TblWeight.FirstOrDefault(i => i.Id ==id);
+        var row = db.TblWeight.FirstOrDefault(i => i.Id ==id);
 
         if (db.TblWeight.Any(i => i.DucomentNumber == argo.DucomentNumber && i.Id!=id))
         {
             throw new TornetraException("شماره بارنامه ارسالی تکراری است");
         }
 
-        if (vl is null)
+        if (row is null)
         {
             throw new TornetraException("کد ارسالی معتبر نیست");
         }
 
-        if (vl.TypeDocument != WeighType.UnLoading)
+        if (row.TypeDocument != WeighType.UnLoading)
         {
-            throw new TornetraException("سند از نوع " + vl.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
+            throw new TornetraException("سند از نوع " + row.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
         }
 
-        if (vl.TaskEnd == true)
+        if (row.TaskEnd == true)
         {
             throw new TornetraException("فرایند پایان یافته از این بخش قابل ثبت نیست");
         }
 
-        vl.Discripton = argo.Discripton;
+        row.Discripton = argo.Discripton;
         // Resets EmptyWeight to the same 100 that InsertUnLoadingFill writes.
-        vl.EmptyWeight = 100;
-        vl.FullWeight = argo.FullWeight;
-        vl.NameDriver = argo.NameDriver;
-        vl.NationalCodeDriver = argo.NationalCodeDriver;
-        vl.PlateNumber = argo.PlateNumber;
-        vl.PlateNumberBack = argo.PlateNumberBack;
-        vl.ProdouctName = argo.ProdouctName;
-        vl.ReceiverName = argo.ReceiverName;
-        vl.RemittanceNumber = argo.RemittanceNumber;
-        vl.SenderName = argo.SenderName;
-        vl.Store = argo.Store;
-        vl.TransitNumber = argo.TransitNumber;
-        vl.TypeCargoVehicle = argo.TypeCargoVehicle;
-        vl.NetWeightRemittance = argo.NetWeightRemittance;
-        vl.MobileNumber = argo.MobileNumber;
-        vl.DucomentNumber = argo.DucomentNumber;
+        row.EmptyWeight = 100;
+        row.FullWeight = argo.FullWeight;
+        row.NameDriver = argo.NameDriver;
+        row.NationalCodeDriver = argo.NationalCodeDriver;
+        row.PlateNumber = argo.PlateNumber;
+        row.PlateNumberBack = argo.PlateNumberBack;
+        row.ProdouctName = argo.ProdouctName;
+        row.ReceiverName = argo.ReceiverName;
+        row.RemittanceNumber = argo.RemittanceNumber;
+        row.SenderName = argo.SenderName;
+        row.Store = argo.Store;
+        row.TransitNumber = argo.TransitNumber;
+        row.TypeCargoVehicle = argo.TypeCargoVehicle;
+        row.NetWeightRemittance = argo.NetWeightRemittance;
+        row.MobileNumber = argo.MobileNumber;
+        row.DucomentNumber = argo.DucomentNumber;
 
 
         await db.SaveChangesAsync();
@@ -269,42 +269,42 @@ public class ClassSubmitWeight
 
         using ModelDb db = new ModelDb();
 
-        var vl = db.TblWeight.FirstOrDefault(i => i.Id == argo.Id);
+        var row = db.TblWeight.FirstOrDefault(i => i.Id == argo.Id);
 
-        if (vl is null)
+        if (row is null)
         {
             throw new TornetraException("کد ارسالی معتبر نیست");
         }
 
-        if (vl.TypeDocument != WeighType.Loading)
+        if (row.TypeDocument != WeighType.Loading)
         {
-            throw new TornetraException("سند از نوع " + vl.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
+            throw new TornetraException("سند از نوع " + row.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
         }
 
         // The new full weight minus the stored empty weight must be at least 100. With 14000
         // stored, 14050 is rejected, while 30000 passes.
-        if (argo.FullWeight - vl.EmptyWeight < 100)
+        if (argo.FullWeight - row.EmptyWeight < 100)
         {
             throw new TornetraException("اختلاف وزن خالی و وزن پر حداقل 100 کیلو مجاز است");
         }
 
-        if (vl.TaskEnd == true)
+        if (row.TaskEnd == true)
         {
             throw new TornetraException("فرایند پایان یافته از این بخش قابل ثبت نیست");
         }
 
-        vl.LogOutDate = DateTime.Now;
-        vl.FullWeight = argo.FullWeight;
-        vl.Mony = argo.Mony;
-        vl.ProdouctName = argo.ProdouctName;
-        vl.ReceiverName = argo.ReceiverName;
-        vl.RemittanceNumber = argo.RemittanceNumber;
-        vl.SenderName = argo.SenderName;
-        vl.Store = argo.Store;
-        vl.TaskEnd = true;
+        row.LogOutDate = DateTime.Now;
+        row.FullWeight = argo.FullWeight;
+        row.Mony = argo.Mony;
+        row.ProdouctName = argo.ProdouctName;
+        row.ReceiverName = argo.ReceiverName;
+        row.RemittanceNumber = argo.RemittanceNumber;
+        row.SenderName = argo.SenderName;
+        row.Store = argo.Store;
+        row.TaskEnd = true;
         // This line runs after FullWeight is assigned, so it uses the new value: 30000 - 14000 =
         // 16000.
-        vl.NetWeightRemittance = vl.FullWeight - vl.EmptyWeight;
+        row.NetWeightRemittance = row.FullWeight - row.EmptyWeight;
 
         await db.SaveChangesAsync();
 
@@ -326,7 +326,7 @@ public class ClassSubmitWeight
 
         using ModelDb db = new ModelDb();
 
-        var vl = db.TblWeight.FirstOrDefault(i => i.Id == id);
+        var row = db.TblWeight.FirstOrDefault(i => i.Id == id);
 
         if (db.TblWeight.Any(i => i.DucomentNumber == argo.DucomentNumber&&i.Id!=id))
         {
@@ -334,17 +334,17 @@ public class ClassSubmitWeight
         }
 
 
-        if (vl is null)
+        if (row is null)
         {
             throw new TornetraException("کد ارسالی معتبر نیست");
         }
 
-        if (vl.TypeDocument != WeighType.Loading)
+        if (row.TypeDocument != WeighType.Loading)
         {
-            throw new TornetraException("سند از نوع " + vl.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
+            throw new TornetraException("سند از نوع " + row.TypeDocument.TransDocType() + " است این عملیات قابل انجام نیست");
         }
 
-        if (vl.TaskEnd == true)
+        if (row.TaskEnd == true)
         {
             throw new TornetraException("فرایند پایان یافته از این بخش قابل ثبت نیست");
         }
@@ -352,18 +352,18 @@ public class ClassSubmitWeight
      
 
 
-        vl.Discripton = argo.Discripton;
-        vl.EmptyWeight = argo.EmptyWeight;
+        row.Discripton = argo.Discripton;
+        row.EmptyWeight = argo.EmptyWeight;
         // Writes the same 100000 as InsertLoadingEmpty, keeping the row in its first-stage shape.
-        vl.FullWeight =100000;
-        vl.NameDriver = argo.NameDriver;
-        vl.NationalCodeDriver = argo.NationalCodeDriver;
-        vl.PlateNumber = argo.PlateNumber;
-        vl.PlateNumberBack = argo.PlateNumberBack;
-        vl.TransitNumber = argo.TransitNumber;
-        vl.TypeCargoVehicle = argo.TypeCargoVehicle;
-        vl.DucomentNumber = argo.DucomentNumber;
-        vl.MobileNumber = argo.MobileNumber;
+        row.FullWeight =100000;
+        row.NameDriver = argo.NameDriver;
+        row.NationalCodeDriver = argo.NationalCodeDriver;
+        row.PlateNumber = argo.PlateNumber;
+        row.PlateNumberBack = argo.PlateNumberBack;
+        row.TransitNumber = argo.TransitNumber;
+        row.TypeCargoVehicle = argo.TypeCargoVehicle;
+        row.DucomentNumber = argo.DucomentNumber;
+        row.MobileNumber = argo.MobileNumber;
 
 
 
@@ -485,45 +485,45 @@ public class ClassSubmitWeight
         using ModelDb db = new ModelDb();
 
 
-        var vl = db.TblWeight.FirstOrDefault(i => i.Id == id);
+        var row = db.TblWeight.FirstOrDefault(i => i.Id == id);
 
         if (db.TblWeight.Any(i => i.DucomentNumber == argo.DucomentNumber && i.Id != id))
         {
             throw new TornetraException("شماره بارنامه ارسالی تکراری است");
         }
 
-        if (vl is null)
+        if (row is null)
         {
             throw new TornetraException("کد ارسالی معتبر نیست");
         }
 
         // Open rows are refused here and must be edited through the stage methods.
-        if (vl.TaskEnd == false)
+        if (row.TaskEnd == false)
         {
             throw new TornetraException("فرایند کامل نشده از این بخش قابل ثبت نیست");
         }
 
-        vl.Discripton = argo.Discripton;
-        vl.EmptyWeight = argo.EmptyWeight;
-        vl.FullWeight = argo.FullWeight;
-        vl.NameDriver = argo.NameDriver;
-        vl.NationalCodeDriver = argo.NationalCodeDriver ;
-        vl.PlateNumber = argo.PlateNumber;
-        vl.PlateNumberBack = argo.PlateNumberBack ;
-        vl.TransitNumber = argo.TransitNumber;
-        vl.TypeCargoVehicle =argo.TypeCargoVehicle ;
-        vl.TypeDocument = argo.TypeDocument;
-        vl.LogOutDate = argo.LogOutDate;
-        vl.LoginDate = argo.LoginDate;
-        vl.Mony = argo.Mony;
-        vl.ProdouctName = argo.ProdouctName;
-        vl.ReceiverName = argo.ReceiverName;
-        vl.RemittanceNumber = argo.RemittanceNumber;
-        vl.SenderName = argo.SenderName;
-        vl.Store = argo.Store;
-        vl.NetWeightRemittance = argo.NetWeightRemittance;
-        vl.DucomentNumber = argo.DucomentNumber;
-        vl.MobileNumber = argo.MobileNumber;
+        row.Discripton = argo.Discripton;
+        row.EmptyWeight = argo.EmptyWeight;
+        row.FullWeight = argo.FullWeight;
+        row.NameDriver = argo.NameDriver;
+        row.NationalCodeDriver = argo.NationalCodeDriver ;
+        row.PlateNumber = argo.PlateNumber;
+        row.PlateNumberBack = argo.PlateNumberBack ;
+        row.TransitNumber = argo.TransitNumber;
+        row.TypeCargoVehicle =argo.TypeCargoVehicle ;
+        row.TypeDocument = argo.TypeDocument;
+        row.LogOutDate = argo.LogOutDate;
+        row.LoginDate = argo.LoginDate;
+        row.Mony = argo.Mony;
+        row.ProdouctName = argo.ProdouctName;
+        row.ReceiverName = argo.ReceiverName;
+        row.RemittanceNumber = argo.RemittanceNumber;
+        row.SenderName = argo.SenderName;
+        row.Store = argo.Store;
+        row.NetWeightRemittance = argo.NetWeightRemittance;
+        row.DucomentNumber = argo.DucomentNumber;
+        row.MobileNumber = argo.MobileNumber;
 
 
         await db.SaveChangesAsync();
@@ -540,12 +540,12 @@ public class ClassSubmitWeight
     public async Task Remove(Guid id)
     {
         using ModelDb db = new ModelDb();
-        var us = await db.TblWeight.FirstOrDefaultAsync(i => i.Id == id);
-        if (us == null)
+        var row = await db.TblWeight.FirstOrDefaultAsync(i => i.Id == id);
+        if (row == null)
         {
             throw new TornetraException("کد ارسالی یافت نشد");
         }
-        db.TblWeight.Remove(us);
+        db.TblWeight.Remove(row);
         await db.SaveChangesAsync();
     }
 
