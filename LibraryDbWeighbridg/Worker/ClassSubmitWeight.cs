@@ -50,7 +50,7 @@ public class ClassSubmitWeight
         await db.TblWeight.AddAsync(new()
         {
             Discripton = argo.Discripton,
-            EmptyWeight = 100,
+            EmptyWeight = StaticHellper.MinWeight,
             FullWeight = argo.FullWeight,
             Id = idsub,
             LoginDate = DateTime.Now,
@@ -172,7 +172,7 @@ public class ClassSubmitWeight
 
         row.Discripton = argo.Discripton;
         // Resets EmptyWeight to the same 100 that InsertUnLoadingFill writes.
-        row.EmptyWeight = 100;
+        row.EmptyWeight = StaticHellper.MinWeight;
         row.FullWeight = argo.FullWeight;
         row.NameDriver = argo.NameDriver;
         row.NationalCodeDriver = argo.NationalCodeDriver;
@@ -229,7 +229,7 @@ public class ClassSubmitWeight
         {
             Discripton = argo.Discripton,
             EmptyWeight = argo.EmptyWeight,
-            FullWeight = 100000,
+            FullWeight = StaticHellper.MaxWeight,
             Id = idsub,
             LoginDate = DateTime.Now,
             LogOutDate = DateTime.MaxValue,
@@ -355,7 +355,7 @@ public class ClassSubmitWeight
         row.Discripton = argo.Discripton;
         row.EmptyWeight = argo.EmptyWeight;
         // Writes the same 100000 as InsertLoadingEmpty, keeping the row in its first-stage shape.
-        row.FullWeight =100000;
+        row.FullWeight =StaticHellper.MaxWeight;
         row.NameDriver = argo.NameDriver;
         row.NationalCodeDriver = argo.NationalCodeDriver;
         row.PlateNumber = argo.PlateNumber;
