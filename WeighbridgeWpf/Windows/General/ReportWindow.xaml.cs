@@ -442,7 +442,7 @@ namespace WeighbridgeWpf.Windows.General
                 btnPrintReport.IsEnabled = false;
                 // Uses the same filter as the page query but with Skip 0 and Take int.MaxValue, so
                 // every matching row arrives in one stream.
-                var tt = reportService.GetReport(new FilterDbReport
+                var reports = reportService.GetReport(new FilterDbReport
                 {
                     StartDate = dpStart.SelectedDate.ToDateTime().Date,
                     EndDate = dpEnd.SelectedDate.ToDateTime().Date.AddHours(24),
@@ -458,7 +458,7 @@ namespace WeighbridgeWpf.Windows.General
                 });
                 List<WeighbridgeRowReport> WeightReport = new();
                 // Drops null items from the stream, as GetPaginatedReport does.
-                await foreach (var item in tt)
+                await foreach (var item in reports)
                 {
                     if (item is not null)
                         WeightReport.Add(item);
@@ -566,7 +566,7 @@ namespace WeighbridgeWpf.Windows.General
             {
                 // Rebuilds the query on each call from the pickers and filterReport, with Skip and
                 // Take taken from the current page: index 1 at 20 per page asks for rows 21 to 40.
-                var tt = reportService.GetReport(new FilterDbReport
+                var reports = reportService.GetReport(new FilterDbReport
                 {
                     StartDate = dpStart.SelectedDate.ToDateTime().Date,
                     EndDate = dpEnd.SelectedDate.ToDateTime().Date.AddHours(24),
@@ -582,7 +582,7 @@ namespace WeighbridgeWpf.Windows.General
                 });
                 // Rows are appended, so the caller must clear reportPaginatedList first or pages
                 // would pile up.
-                await foreach (var item in tt)
+                await foreach (var item in reports)
                 {
                     if (item is not null)
                         reportPaginatedList.Add(item);
@@ -825,7 +825,7 @@ namespace WeighbridgeWpf.Windows.General
             try
             {
                 // Built from the exam pickers on every call, not from examFilter.
-                var tt = examineService.GetExperimentReport(new ReportExamFilter
+                var examReports = examineService.GetExperimentReport(new ReportExamFilter
                 {
                     StartDate = dpStartExam.SelectedDate.ToDateTime().Date,
                     EndDate = dpEndExam.SelectedDate.ToDateTime().Date.AddHours(24),
@@ -834,7 +834,7 @@ namespace WeighbridgeWpf.Windows.General
                 });
                 // Appends, which is why FillExamReportDatagrid clears examReportPaginatedList
                 // before each call.
-                await foreach (var item in tt)
+                await foreach (var item in examReports)
                 {
                     if (item is not null)
                         examReportPaginatedList.Add(item);
@@ -874,7 +874,7 @@ namespace WeighbridgeWpf.Windows.General
             {
                  btnPrintExamReport.IsEnabled = false;
                 // Skip 0 and Take int.MaxValue pull every exam row in the date range for printing.
-                var tt = examineService.GetExperimentReport(new ReportExamFilter
+                var examReports = examineService.GetExperimentReport(new ReportExamFilter
                 {
                     StartDate = dpStartExam.SelectedDate.ToDateTime().Date,
                     EndDate = dpEndExam.SelectedDate.ToDateTime().Date.AddHours(24),
@@ -882,7 +882,7 @@ namespace WeighbridgeWpf.Windows.General
                     Take = int.MaxValue
                 });
                 List<IExamReport> examReportList = new();
-                await foreach (var item in tt)
+                await foreach (var item in examReports)
                 {
                     if (item is not null)
                         examReportList.Add(item);
