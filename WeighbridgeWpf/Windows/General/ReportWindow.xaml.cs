@@ -180,10 +180,7 @@ namespace WeighbridgeWpf.Windows.General
                 // 24-hour window.
                 filterReport.StartDate = dpStart.SelectedDate.ToDateTime().Date;
                 filterReport.EndDate = dpEnd.SelectedDate.ToDateTime().Date.AddHours(24);
-                // This local int shadows the field of the same name; the next line widens it to
-                // double for the page arithmetic.
-                int _totalCount = await reportService.GetReportCount(filterReport);
-                this._totalCount = _totalCount;
+                _totalCount = await reportService.GetReportCount(filterReport);
 
                 // With no matches the method returns before the filter and paging controls are
                 // enabled, so they keep their previous IsEnabled state.
@@ -737,8 +734,7 @@ namespace WeighbridgeWpf.Windows.General
                 examFilter.StartDate = dpStartExam.SelectedDate.ToDateTime().Date;
                 examFilter.EndDate = dpEndExam.SelectedDate.ToDateTime().Date.AddHours(24);
 
-                int _examTotalCount = await examineService.GetExamReportCount(examFilter);
-                this._examTotalCount = _examTotalCount;
+                _examTotalCount = await examineService.GetExamReportCount(examFilter);
 
                 // On zero rows the print button and paging grid keep their previous enabled state,
                 // and the grid stays empty because it was cleared above.
