@@ -672,10 +672,10 @@ namespace WeighbridgeWpf.Windows.General
             // These keys are the values ValidateFilters switches on; with SelectedValuePath Key,
             // the selection comes back as a boxed int.
             Dictionary<int, string> itemList = new Dictionary<int, string>();
-            itemList.Add(254, "همه");
-            itemList.Add(0, "بارگیری");
-            itemList.Add(1, "تخلیه");
-            itemList.Add(2, "دوطرفه");
+            itemList.Add((int)WeighType.All, "همه");
+            itemList.Add((int)WeighType.Loading, "بارگیری");
+            itemList.Add((int)WeighType.UnLoading, "تخلیه");
+            itemList.Add((int)WeighType.TowWay, "دوطرفه");
             cmbTypeOfDocument.ItemsSource = itemList;
         }
 
@@ -685,20 +685,20 @@ namespace WeighbridgeWpf.Windows.General
             // SelectedValue is null, no case matches and TypeDocument keeps its previous value.
             switch (cmbTypeOfDocument.SelectedValue)
             {
-                case 0:
+                case (int)WeighType.Loading:
                     filterReport.TypeDocument = WeighType.Loading;
                     break;
 
-                case 1:
+                case (int)WeighType.UnLoading:
                     filterReport.TypeDocument = WeighType.UnLoading;
                     break;
 
-                case 2:
+                case (int)WeighType.TowWay:
                     filterReport.TypeDocument = WeighType.TowWay;
                     break;
 
                 // Key 254 maps to WeighType.All.
-                case 254:
+                case (int)WeighType.All:
                     filterReport.TypeDocument = WeighType.All;
                     break;
             }
