@@ -450,7 +450,7 @@ namespace WeighbridgeWpf
         // exactly true.
         var printListBase = ReportCartableList.Select(i =>
         {
-          var stiReport = new StimulReportModel
+          return new StimulReportModel
           {
             اختلاف_تناژ_بارنامه = i.DifNetWeight,
             انبار = i.Store,
@@ -485,7 +485,6 @@ namespace WeighbridgeWpf
             شماره_موبایل = i.MobileNumber,
             نوع_خودرو= i.TypeCargoVehicle,
           };
-          return stiReport;
         });
         var _stiReport = new StiReport();
         StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
