@@ -395,7 +395,7 @@ namespace WeighbridgeWpf
           شماره_موبایل = selectedReport.MobileNumber,
           نوع_خودرو = selectedReport.TypeCargoVehicle
         };
-        var _stiReport = new StiReport();
+        var stiReport = new StiReport();
         // Limits how deep Stimulsoft walks into nested business-object properties; the flat model
         // only needs one level.
         StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
@@ -404,25 +404,25 @@ namespace WeighbridgeWpf
         switch (selectedReport.TypeDocument)
         {
           case WeighType.Loading:
-            _stiReport.Load(@"Report\LoginRemittance.mrt");
-            _stiReport.RegData("قبض تخلیه", printItem);
+            stiReport.Load(@"Report\LoginRemittance.mrt");
+            stiReport.RegData("قبض تخلیه", printItem);
             break;
           case WeighType.UnLoading:
-            _stiReport.Load(@"Report\LogOutRemittance.mrt");
-            _stiReport.RegData("قبض بارگیری", printItem);
+            stiReport.Load(@"Report\LogOutRemittance.mrt");
+            stiReport.RegData("قبض بارگیری", printItem);
             break;
           case WeighType.TowWay:
-            _stiReport.Load(@"Report\TwowayRemittance.mrt");
-            _stiReport.RegData("قبض دوطرفه", printItem);
+            stiReport.Load(@"Report\TwowayRemittance.mrt");
+            stiReport.RegData("قبض دوطرفه", printItem);
             break;
         }
         // Today's date is registered as a separate data source, converted to the Persian calendar
         // with the library's B format.
-        _stiReport.RegData("تاریخ روز", new
+        stiReport.RegData("تاریخ روز", new
         {
           تاریخ_روز = ConvertDate.ToFa(DateTime.Now, "B")
         });
-        _stiReport.Show();
+        stiReport.Show();
       }
       catch (Exception ex)
       {
@@ -486,17 +486,17 @@ namespace WeighbridgeWpf
             نوع_خودرو= i.TypeCargoVehicle,
           };
         });
-        var _stiReport = new StiReport();
+        var stiReport = new StiReport();
         StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
-        _stiReport.Load(@"Report\AllReport.mrt");
-        _stiReport.RegData("گزارش", printListBase);
+        stiReport.Load(@"Report\AllReport.mrt");
+        stiReport.RegData("گزارش", printListBase);
         // The start and end dates are both set to the current date.
-        _stiReport.RegData("تاریخ", new
+        stiReport.RegData("تاریخ", new
         {
           تاریخ_شروع = ConvertDate.ToFa(DateTime.Now, "B"),
           تاریخ_پایان = ConvertDate.ToFa(DateTime.Now, "B")
         });
-        _stiReport.Show();
+        stiReport.Show();
         btnPrintReport.IsEnabled = true;
       }
       catch (Exception ex)
