@@ -15,11 +15,11 @@ namespace WeighbridgeWpf.Windows.General
     public partial class DetailsWindow : Window
     {
         private readonly DetailsModel DetailsModel;
-        public DetailsWindow(DetailsModel unloadingDetailsModel, bool isLoadingDetails)
+        public DetailsWindow(DetailsModel detailsModel, bool isLoadingDetails)
         {
             InitializeComponent();
-            this.DetailsModel = unloadingDetailsModel;
-            this.DataContext = unloadingDetailsModel;
+            this.DetailsModel = detailsModel;
+            this.DataContext = detailsModel;
             if (isLoadingDetails == true)
             {
                 this.stpDriverName.Visibility = Visibility.Collapsed;
