@@ -528,8 +528,7 @@ public partial class PhotoGalleryWindow : Window
             {
                 // The second filter, Png, writes a PNG; the first writes a JPEG.
                 BitmapEncoder encoder = dlg.FilterIndex == 2 ? new PngBitmapEncoder() : new JpegBitmapEncoder();
-                BitmapSource originalImageSource = imageBitmap;
-                encoder.Frames.Add(BitmapFrame.Create(originalImageSource));
+                encoder.Frames.Add(BitmapFrame.Create(imageBitmap));
 
                 using Stream? stream = dlg.OpenFile();
 
