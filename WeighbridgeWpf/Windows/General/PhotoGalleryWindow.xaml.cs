@@ -251,7 +251,7 @@ public partial class PhotoGalleryWindow : Window
 
             try
             {
-                // Name carries the full path chosen in the dialog, and the whole file is read into
+                // Name carries the file name chosen in the dialog, and the whole file is read into
                 // memory for Pic.
                 var imageId = await weightService.AddImageToDocument(new RelatedImgAdd()
                 {
