@@ -1,5 +1,5 @@
 /*
- * Exposes lab-test kinds and individual tests of a weighing to callers through IExamService by
+ * Exposes lab-test kinds and individual tests of a weighing to callers through IExamineService by
  * passing each request straight to a ClassExame instance supplied by the constructor. Every method
  * uses the same error rule: a TornetraException from the worker is raised again with its message
  * only, while any other exception is logged under a tag and replaced by a TornetraException with a
