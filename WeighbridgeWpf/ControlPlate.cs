@@ -31,19 +31,19 @@ namespace WeighbridgeWpf
                 // Only the first non-digit is treated as the plate letter; every later non-digit
                 // is overwritten with '?'. A '?' is an unknown character and is never taken as
                 // the letter.
-                bool POZATfirstfind = false;
-                int POZATindex = -1;
+                bool letterFound = false;
+                int letterIndex = -1;
                 var tempTextPlate = new System.Text.StringBuilder(textPlate);
                 for (int i = 0; i < tempTextPlate.Length; i++)
                 {
-                    if (!short.TryParse(textPlate.Substring(i, 1), out short POZATta) && textPlate[i] != '?')
+                    if (!short.TryParse(textPlate.Substring(i, 1), out _) && textPlate[i] != '?')
                     {
-                        if (POZATfirstfind)
+                        if (letterFound)
                             tempTextPlate[i] = '?';
                         else
                         {
-                            POZATindex = i;
-                            POZATfirstfind = true;
+                            letterIndex = i;
+                            letterFound = true;
                         }
 
                     }
@@ -51,7 +51,7 @@ namespace WeighbridgeWpf
                 // Shifts the text so the letter lands at index 2. For example "ب123456" gets "??"
                 // in front, "1ب234567" gets one '?', "123ب45678" loses its first character, and a
                 // letter found at index 4 or later is replaced by '?'.
-                switch (POZATindex)
+                switch (letterIndex)
                 {
                     case 0:
                         textPlate = $"??{tempTextPlate}";
@@ -76,21 +76,21 @@ namespace WeighbridgeWpf
                             textPlate = $"{tempTextPlate}?";
                         break;
                     default:
-                        if (tempTextPlate.Length - 1 >= POZATindex)
-                            tempTextPlate[POZATindex] = '?';
+                        if (tempTextPlate.Length - 1 >= letterIndex)
+                            tempTextPlate[letterIndex] = '?';
                         textPlate = tempTextPlate.ToString();
                         break;
                 }
 
-                var sss = string.Empty;
-                for (int ii = 0; ii < textPlate.Length; ii++)
+                var newPaet = string.Empty;
+                for (int i = 0; i < textPlate.Length; i++)
                 {
                     // At the letter position, the digits 6 and 5 become و and د, '*' becomes ژ,
                     // and ه becomes its presentation form ﻫ. In digit positions, و and د go back
                     // to 6 and 5.
-                    if (ii == 2)
+                    if (i == 2)
                     {
-                        sss += textPlate.Substring(ii, 1)
+                        newPaet += textPlate.Substring(i, 1)
                             .Replace('6', 'و')
                             .Replace('5', 'د')
                             .Replace("الف", "ا")
@@ -99,10 +99,10 @@ namespace WeighbridgeWpf
                     }
                     else
                     {
-                        sss += textPlate.Substring(ii, 1).Replace('و', '6').Replace('د', '5');
+                        newPaet += textPlate.Substring(i, 1).Replace('و', '6').Replace('د', '5');
                     }
                 }
-                textPlate = sss;
+                textPlate = newPaet;
 
                 // Short text is padded with '?'.
                 if (textPlate.Length < 8)

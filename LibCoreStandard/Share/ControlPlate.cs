@@ -60,67 +60,67 @@ namespace LibCoreStandard.Share
                     return "????????";
                 }
                 textPlate = ToEnglishNumber(textPlate).Replace("الف", "ا");
-                bool stime = false;
-                int i = -1;
-                StringBuilder t = new StringBuilder(textPlate);
-                for (var ist = 0; ist < t.Length; ist++)
+                bool letterFound = false;
+                int letterIndex = -1;
+                StringBuilder tempTextPlate = new StringBuilder(textPlate);
+                for (var i = 0; i < tempTextPlate.Length; i++)
                 {
-                    if (!short.TryParse(textPlate.Substring(ist, 1), out var iadd) && textPlate[ist] != '?')
+                    if (!short.TryParse(textPlate.Substring(i, 1), out _) && textPlate[i] != '?')
                     {
-                        if (stime)
+                        if (letterFound)
                         {
-                            t[ist] = '?';
+                            tempTextPlate[i] = '?';
                         }
                         else
                         {
-                            i = ist;
-                            stime = true;
+                            letterIndex = i;
+                            letterFound = true;
                         }
                     }
                 }
-                switch (i)
+                switch (letterIndex)
                 {
                     case 0:
-                        textPlate = $"??{t}";
+                        textPlate = $"??{tempTextPlate}";
                         break;
                     case 1:
-                        textPlate = $"?{t}";
+                        textPlate = $"?{tempTextPlate}";
                         break;
                     case 3:
-                        textPlate = t.ToString().Substring(1);
+                        textPlate = tempTextPlate.ToString().Substring(1);
                         break;
                     case -1:
-                        if (t.Length >= 3)
+                        if (tempTextPlate.Length >= 3)
                         {
-                            t[2] = '?';
-                            textPlate = t.ToString();
+                            tempTextPlate[2] = '?';
+                            textPlate = tempTextPlate.ToString();
                         }
                         else
                         {
-                            textPlate = $"{t}?";
+                            textPlate = $"{tempTextPlate}?";
                         }
                         break;
                     case 2:
-                        textPlate = t.ToString();
+                        textPlate = tempTextPlate.ToString();
                         break;
                     default:
-                        if (t.Length - 1 >= i)
+                        if (tempTextPlate.Length - 1 >= letterIndex)
                         {
-                            t[i] = '?';
+                            tempTextPlate[letterIndex] = '?';
                         }
-                        textPlate = t.ToString();
+                        textPlate = tempTextPlate.ToString();
                         break;
                 }
                 var newPaet = string.Empty;
-                for (var i1 = 0; i1 < textPlate.Length; i1++)
+                for (var i = 0; i < textPlate.Length; i++)
                 {
-                    if (i1 == 2)
+                    if (i == 2)
                     {
-                        newPaet += textPlate.Substring(i1, 1).Replace('6', 'و').Replace('5', 'د').Replace("الف", "ا")
+                        newPaet += textPlate.Substring(i, 1).Replace('6', 'و').Replace('5', 'د').Replace("الف", "ا")
                             .Replace("*", "ژ").Replace("ه", "ﻫ");
                         continue;
                     }
-                    newPaet += textPlate.Substring(i1, 1).Replace('و', '6').Replace('د', '5');
+                    newPaet += textPlate.Substring(i, 1).Replace('و', '6').Replace('د', '5');
                 }
                 textPlate = newPaet;
                 if (textPlate.Length < 8)
