@@ -251,9 +251,9 @@ namespace WeighbridgeWpf
         public static string ToEnglishNumberAndHarf(this string input)
         {
             input = PlateCorction(input);
-            string tempp2 = input.Substring(2, 1);
-            var tempp = Alefba.FirstOrDefault(i => i.Harf == tempp2);
-            input = input.Substring(0, 2) + (tempp?.English ?? "0") + input.Substring(3);
+            string harf = input.Substring(2, 1);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Harf == harf);
+            input = input.Substring(0, 2) + (alefbaItem?.English ?? "0") + input.Substring(3);
             return input;
         }
         /// <summary>
@@ -270,26 +270,26 @@ namespace WeighbridgeWpf
 
             for (int i = 0; i < plate.Length; i++)
             {
-                var temp = plate.Substring(i, 1);
-                if (temp == "?")
+                var chr = plate.Substring(i, 1);
+                if (chr == "?")
                 {
                     return false;
                 }
-                bool istrue = short.TryParse(temp, out short ispleat);
+                bool isDigit = short.TryParse(chr, out short digit);
 
                 if (i == 2)
                 {
-                    if (istrue)
+                    if (isDigit)
                     {
                         return false;
                     }
                 }
                 else
                 {
-                    if (i < 6 && ispleat == 0)
+                    if (i < 6 && digit == 0)
                         return false;
 
-                    if (!istrue)
+                    if (!isDigit)
                     {
                         return false;
                     }
@@ -301,25 +301,25 @@ namespace WeighbridgeWpf
 
         public static long CodPlaetConvert(this string plaet)
         {
-            var _plaet = PlateCorction(plaet);
-            _plaet = _plaet.ToEnglishNumber();
-            var _CharPlaet = _plaet.Substring(2, 1);
+            var pl = PlateCorction(plaet);
+            pl = pl.ToEnglishNumber();
+            var harf = pl.Substring(2, 1);
 
-            var temp = Alefba.FirstOrDefault(i => i.Harf == _CharPlaet);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Harf == harf);
             string codplaet = string.Empty;
-            int ojd = 0;
+            int position = 0;
             // Builds two digits, then the letter code, then five digits. For example "12ب34567"
             // gives "12" + "01" + "34567", which is 120134567. A '?' in a digit position becomes
             // 0, and an unknown letter becomes "99", which no letter has.
-            foreach (var item in _plaet)
+            foreach (var item in pl)
             {
-                ojd++;
-                if (ojd == 3)
-                    codplaet += temp?.Code ?? "99";
+                position++;
+                if (position == 3)
+                    codplaet += alefbaItem?.Code ?? "99";
                 else
                 {
-                    long.TryParse(item.ToString(), out long intitem);
-                    codplaet += intitem.ToString();
+                    long.TryParse(item.ToString(), out long digit);
+                    codplaet += digit.ToString();
                 }
             }
             // A leading zero in the plate is lost in the number, so such a code has only eight
@@ -340,9 +340,9 @@ namespace WeighbridgeWpf
                 return "????????";
             var one = data.Substring(0, 2);
             var three = data.Substring(4, 5);
-            string tempp2 = data.Substring(2, 2);
-            var temp = Alefba.FirstOrDefault(i => i.Code == tempp2);
-            return PlateCorction(one + (temp?.Harf ?? "?") + three);
+            string code = data.Substring(2, 2);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Code == code);
+            return PlateCorction(one + (alefbaItem?.Harf ?? "?") + three);
         }
 
         public static string CodPlaetDConvertSpase(this long codpl)

@@ -249,9 +249,9 @@ namespace LibCoreStandard.Share
         public static string ToEnglishNumberAndHarf(this string input)
         {
             input = input.PlateCorction();
-            var tempp2 = input.Substring(2, 1);
-            var itemao = Alefba.FirstOrDefault(i => i.Harf == tempp2);
-            input = input.Substring(0, 2) + (itemao?.English ?? "0") + input.Substring(3);
+            var harf = input.Substring(2, 1);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Harf == harf);
+            input = input.Substring(0, 2) + (alefbaItem?.English ?? "0") + input.Substring(3);
             return input;
         }
 
@@ -264,15 +264,15 @@ namespace LibCoreStandard.Share
             plate = plate.ToEnglishNumber();
             for (int i = 0; i < plate.Length; i++)
             {
-                var s = plate.Substring(i, 1);
-                if (s == "?")
+                var chr = plate.Substring(i, 1);
+                if (chr == "?")
                 {
                     return false;
                 }
-                var b = short.TryParse(s, out var a);
+                var isDigit = short.TryParse(chr, out var digit);
                 if (i == 2)
                 {
-                    if (b)
+                    if (isDigit)
                     {
                         return false;
                     }
@@ -282,11 +282,11 @@ namespace LibCoreStandard.Share
                     }
                 }
 
-                if (i < 6 && a == 0)
+                if (i < 6 && digit == 0)
                 {
                     return false;
                 }
-                if (!b)
+                if (!isDigit)
                 {
                     return false;
                 }
@@ -299,40 +299,40 @@ namespace LibCoreStandard.Share
             var pl = plaet.PlateCorction();
             pl = pl.ToEnglishNumber();
 
-            string charplaet = pl.Substring(2, 1);
-            var itemao = Alefba.FirstOrDefault(i => i.Harf == charplaet);
+            string harf = pl.Substring(2, 1);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Harf == harf);
             string bufer = string.Empty;
 
-            int i9 = 0;
-            foreach (var ifrt in pl)
+            int position = 0;
+            foreach (var item in pl)
             {
-                i9++;
-                if (i9 == 3)
+                position++;
+                if (position == 3)
                 {
-                    bufer += itemao?.Code ?? "99";
+                    bufer += alefbaItem?.Code ?? "99";
                     continue;
                 }
-                long.TryParse(ifrt.ToString(), out var long1);
-                bufer += long1.ToString();
+                long.TryParse(item.ToString(), out var digit);
+                bufer += digit.ToString();
             }
 
-            int.TryParse(bufer, out var a);
-            return a;
+            int.TryParse(bufer, out var result);
+            return result;
         }
 
         public static string CodPlaetDConvert(this long codpl)
         {
-            string s = codpl.ToString();
-            if (s.Length < 9)
+            string data = codpl.ToString();
+            if (data.Length < 9)
             {
                 return "????????";
             }
 
-            string str1 = s.Substring(0, 2);
-            string str2 = s.Substring(4, 5);
-            var tempp2 = s.Substring(2, 2);
-            var itemao2 = Alefba.FirstOrDefault(i => i.Code == tempp2);
-            return (str1 + (itemao2?.Harf ?? "?") + str2).PlateCorction();
+            string str1 = data.Substring(0, 2);
+            string str2 = data.Substring(4, 5);
+            var code = data.Substring(2, 2);
+            var alefbaItem = Alefba.FirstOrDefault(i => i.Code == code);
+            return (str1 + (alefbaItem?.Harf ?? "?") + str2).PlateCorction();
         }
 
         public static string CodPlaetDConvert(this int codpl)
@@ -353,11 +353,11 @@ namespace LibCoreStandard.Share
                 return "????????";
             }
 
-            string a1 = plaet.Substring(0, 2);
-            string a2 = plaet.Substring(3, 3);
-            string a3 = plaet.Substring(6, 2);
-            string a4 = plaet.Substring(2, 1);
-            return a1 + '\u202D' + a4 + '\u202C' + a2 + a3;
+            string one = plaet.Substring(0, 2);
+            string two = plaet.Substring(3, 3);
+            string three = plaet.Substring(6, 2);
+            string char1 = plaet.Substring(2, 1);
+            return one + '\u202D' + char1 + '\u202C' + two + three;
         }
 
         public static string PlaetSpaseRever(this string codpl)
