@@ -178,7 +178,7 @@ namespace WeighbridgeWpf
 
         public static string ToEnglishNumber(this short input)
         {
-            var output = input.ToString().Replace("۰", "0")
+            return input.ToString().Replace("۰", "0")
                 .Replace("۱", "1")
             .Replace("۲", "2")
             .Replace("۳", "3")
@@ -189,9 +189,6 @@ namespace WeighbridgeWpf
             .Replace("۸", "8")
             .Replace("۹", "9")
             .Replace("؟", "?");
-
-
-            return output;
         }
 
         /// <summary>
@@ -375,8 +372,7 @@ namespace WeighbridgeWpf
         /// </summary>
         public static string PlaetSpaseRever(this string codpl)
         {
-            var data= codpl.Replace('\u202D', '\0').Replace('\u202C', '\0').Replace("\0", string.Empty).Replace(" ", string.Empty);
-            return data;
+            return codpl.Replace('\u202D', '\0').Replace('\u202C', '\0').Replace("\0", string.Empty).Replace(" ", string.Empty);
         }
 
 
