@@ -224,10 +224,10 @@ namespace LibCoreStandard.Share
                 {'۸', '8'},
                 {'۹', '9'},
             };
-            var lenghtStr = input;
-            for (int i = 0; i < lenghtStr.Length; i++)
+            var original = input;
+            for (int i = 0; i < original.Length; i++)
             {
-                var s = lenghtStr[i];
+                var s = original[i];
                 if (conv.Any(c => c.Key == s))
                 {
                     input = input.Replace(s, conv[s]);
