@@ -19,9 +19,9 @@ namespace LibCoreStandard.Share
         /// </summary>
         public static short FindIdAsPlate(string harf, byte lastPl)
         {
-            var s = ListPlatCity.Find(i => i.Harf == harf && i.LastPL == lastPl);
-            if (s != null)
-                return s.Id;
+            var plateCity = ListPlatCity.Find(i => i.Harf == harf && i.LastPL == lastPl);
+            if (plateCity != null)
+                return plateCity.Id;
             else
                 return 0;
         }
@@ -42,9 +42,9 @@ namespace LibCoreStandard.Share
 
             string harf = plate.Substring(2, 1);
 
-            var s = ListPlatCity.Find(i => i.Harf == harf && i.LastPL == lastPl);
-            if (s != null)
-                return s.Id;
+            var plateCity = ListPlatCity.Find(i => i.Harf == harf && i.LastPL == lastPl);
+            if (plateCity != null)
+                return plateCity.Id;
             else
                 return 0;
         }
@@ -62,9 +62,9 @@ namespace LibCoreStandard.Share
                 return 0;
 
             // Only LastPL is compared, so the first entry with that number supplies the code.
-            var s = ListPlatCity.Find(i => i.LastPL == lastPl);
-            if (s != null)
-                return s.CodMapChart;
+            var plateCity = ListPlatCity.Find(i => i.LastPL == lastPl);
+            if (plateCity != null)
+                return plateCity.CodMapChart;
             else
                 return 0;
         }
@@ -83,25 +83,25 @@ namespace LibCoreStandard.Share
             if (!byte.TryParse(plate.Substring(6, 2), out lastPl))
                 return "ناشناس";
 
-            var s = ListPlatCity.Where(i => i.LastPL == lastPl);
-            if(!s.Any())
+            var matches = ListPlatCity.Where(i => i.LastPL == lastPl);
+            if(!matches.Any())
                 return "ناشناس";
 
             // Harf is compared with the letter at index 2, as in FindIdAsPlate.
-            var res = s.FirstOrDefault(i=>i.Harf == plate.Substring(2,1));
+            var res = matches.FirstOrDefault(i=>i.Harf == plate.Substring(2,1));
             if (res != null)
                 return res.NameCity;
 
             // The set is known to be non-empty here, so FirstOrDefault returns an entry.
-            return s.FirstOrDefault().OstanName;
+            return matches.FirstOrDefault().OstanName;
         }
 
         public static short FindCodMapChartPlate(this byte lastPl)
         {
            
-            var s = ListPlatCity.Find(i => i.LastPL == lastPl);
-            if (s != null)
-                return s.CodMapChart;
+            var plateCity = ListPlatCity.Find(i => i.LastPL == lastPl);
+            if (plateCity != null)
+                return plateCity.CodMapChart;
             else
                 return 0;
         }
