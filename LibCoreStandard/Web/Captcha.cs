@@ -48,32 +48,32 @@ namespace LibCoreStandard.Web
 
             Brush brsh = null;
 
-            var frstSpcFollow = widthpic / text.Length;
+            var letterWidth = widthpic / text.Length;
 
             for (var i = 0; i <= text.Length - 1; i++)
             {
-                var lggspcg = widthpic - frstSpcFollow * (text.Length - i);
-                var tmr = lrnd.Next(0, image.Width - 6);
-                var gsn = Color.FromArgb(lrnd.Next(125, 256), lrnd.Next(125, 256), lrnd.Next(125, 256));
-                using (var pen = new Pen(gsn, 3))
-                    g.DrawLine(pen, tmr, 0, lggspcg + 5, heightpic);
+                var letterX = widthpic - letterWidth * (text.Length - i);
+                var lineX = lrnd.Next(0, image.Width - 6);
+                var lineColor = Color.FromArgb(lrnd.Next(125, 256), lrnd.Next(125, 256), lrnd.Next(125, 256));
+                using (var pen = new Pen(lineColor, 3))
+                    g.DrawLine(pen, lineX, 0, letterX + 5, heightpic);
                 brsh?.Dispose();
                 brsh = new SolidBrush(Color.FromArgb(lrnd.Next(125), lrnd.Next(125), lrnd.Next(125)));
-                using var bitlet = new Bitmap(frstSpcFollow, heightpic);
+                using var bitlet = new Bitmap(letterWidth, heightpic);
                 var bayAngl = lrnd.Next(-50, 50);
-                using (var lrFee = Graphics.FromImage(bitlet))
+                using (var letterGraphics = Graphics.FromImage(bitlet))
                 {
                     var chr = text.Substring(i, 1);
-                    lrFee.TranslateTransform(bitlet.Width / 2, bitlet.Height / 2);
+                    letterGraphics.TranslateTransform(bitlet.Width / 2, bitlet.Height / 2);
                     if (_rgx.IsMatch(chr))
-                        lrFee.RotateTransform(bayAngl);
+                        letterGraphics.RotateTransform(bayAngl);
 
-                    var lssz = lrFee.MeasureString(text.Substring(i, 1), myFont);
-                    lrFee.DrawString(chr, myFont, brsh, -(lssz.Width / 2), -(lssz.Height / 2));
+                    var letterSize = letterGraphics.MeasureString(text.Substring(i, 1), myFont);
+                    letterGraphics.DrawString(chr, myFont, brsh, -(letterSize.Width / 2), -(letterSize.Height / 2));
                 }
 
-                var LiOflt = lrnd.Next(0, 15);
-                var poitLtr = new PointF(lggspcg, LiOflt);
+                var letterY = lrnd.Next(0, 15);
+                var poitLtr = new PointF(letterX, letterY);
 
                 g.DrawImage(bitlet, poitLtr);
             }
