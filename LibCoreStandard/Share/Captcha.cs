@@ -32,9 +32,9 @@ namespace LibCoreStandard.Share
             var texCap = new CapAcc();
             lock (capAcc)
             {
-                var x = capAcc.FirstOrDefault(i => i.Question == texCap.Question);
-                if (x != null)
-                    capAcc.Remove(x);
+                var oldCap = capAcc.FirstOrDefault(i => i.Question == texCap.Question);
+                if (oldCap != null)
+                    capAcc.Remove(oldCap);
 
                 capAcc.Add(texCap);
             }
@@ -50,11 +50,11 @@ namespace LibCoreStandard.Share
         {
             lock (capAcc)
             {
-                var x = capAcc.FirstOrDefault(i => i.Question == captchInputUser);
-                if (x == null)
+                var cap = capAcc.FirstOrDefault(i => i.Question == captchInputUser);
+                if (cap == null)
                     return false;
 
-                capAcc.Remove(x);
+                capAcc.Remove(cap);
                 return true;
             }
         }
