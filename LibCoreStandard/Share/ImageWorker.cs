@@ -52,9 +52,9 @@ namespace LibCoreStandard.Share
         public byte[] imageToBinaryWithCrop(Image imageFile,Rectangle rect)
         {
             if (imageFile == null) throw new TornetraException("تصویر ارسال شده دریافت نشد.");
-            using (Bitmap b = new Bitmap(rect.Width, rect.Height) )
+            using (Bitmap cropped = new Bitmap(rect.Width, rect.Height) )
             {
-                using (Graphics g = Graphics.FromImage(b))
+                using (Graphics g = Graphics.FromImage(cropped))
                 {
                     g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                     g.PixelOffsetMode = PixelOffsetMode.HighQuality;
@@ -63,9 +63,9 @@ namespace LibCoreStandard.Share
                     g.DrawImage(imageFile, 0, 0, rect, GraphicsUnit.Pixel);
                 }
 
-                using (Bitmap c = new Bitmap(b,150,150))
+                using (Bitmap thumbnail = new Bitmap(cropped,150,150))
                 {
-                    return this.imageToBinary(c);
+                    return this.imageToBinary(thumbnail);
                 }
             }
         }
