@@ -16,9 +16,9 @@ namespace LibCoreStandard.Share
 
         public static DateTime LastOfWeekFa(this DateTime dt)
         {
-            DateTime i = dt.StartOfWeekFa();
-            i = i.AddDays(7);
-            return i.AddMilliseconds(-1);
+            DateTime startOfWeek = dt.StartOfWeekFa();
+            startOfWeek = startOfWeek.AddDays(7);
+            return startOfWeek.AddMilliseconds(-1);
         }
 
 
@@ -31,9 +31,8 @@ namespace LibCoreStandard.Share
         }
         public static DateTime LastOfMontFa(this DateTime dt)
         {
-            DateTime tt = dt.StartOfMontFa();
-            var month = pc.GetMonth(tt);
-            return tt.AddDays(CountDayOfMontfFa(dt)).AddMilliseconds(-1);
+            DateTime startOfMonth = dt.StartOfMontFa();
+            return startOfMonth.AddDays(CountDayOfMontfFa(dt)).AddMilliseconds(-1);
 
         }
 
