@@ -73,8 +73,7 @@ namespace LibCoreStandard.Share
         /// </summary>
         public string GiveAdrPhat(DateTime date, string groupName = "Pic")
         {
-            var phat = $"{CreatePht(date, groupName)}\\{_numberAdd}_{date.Ticks}.jpg";
-            return phat;
+            return $"{CreatePht(date, groupName)}\\{_numberAdd}_{date.Ticks}.jpg";
         }
 
 
