@@ -20,14 +20,13 @@ namespace LibCoreStandard.Web.ACC
                 return EmptyAccList();
 
             var userAcc = JsonConvert.DeserializeObject<List<AccItem>>(jsonAcc);
-            var result = EmptyAccList().Select(i =>
+            return EmptyAccList().Select(i =>
                  new AccItem
                  {
                      Name = i.Name,
                      Alias = i.Alias,
                      Status = userAcc.Any(u => u.Name == i.Name) ? userAcc.FirstOrDefault(u => u.Name == i.Name).Status : (byte)0,
                  }).ToList();
-            return result;
         }
 
         /// <summary>
