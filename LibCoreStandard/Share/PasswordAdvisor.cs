@@ -29,7 +29,7 @@ namespace LibCoreStandard.Share
             if (Regex.Match(password, @"[!,@,#,$,%,^,&,*,?,_,~,-,£,(,)]", RegexOptions.ECMAScript).Success)
                 score++;
 
-            return (PasswordScore)((byte)score);
+            return (PasswordScore)score;
 
 
         }
