@@ -44,7 +44,7 @@ namespace LibCoreStandard.Share
 			try
 			{
 				byte[] keyArray;
-				byte[] toEncryptArray = Convert.FromBase64String(cipherString);
+				byte[] toDecryptArray = Convert.FromBase64String(cipherString);
 
 				if (useHashing)
 				{
@@ -65,7 +65,7 @@ namespace LibCoreStandard.Share
 				};
 
 				ICryptoTransform cTransform = tdes.CreateDecryptor();
-				byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+				byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 				tdes.Clear();
 				return UTF8Encoding.UTF8.GetString(resultArray);
 			}
