@@ -34,8 +34,7 @@ namespace LibCoreStandard.Web.Jwt
 
             try
             {
-                var param = TokenValidParam;
-                new JwtSecurityTokenHandler().ValidateToken(jwtToken, param, out _);
+                new JwtSecurityTokenHandler().ValidateToken(jwtToken, TokenValidParam, out _);
                 return true;
             }
             catch
