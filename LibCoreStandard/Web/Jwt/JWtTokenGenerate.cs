@@ -45,11 +45,11 @@ namespace LibCoreStandard.Web.Jwt
         {
             var expir = (expirLastNow ?? DateTime.UtcNow.AddMinutes(5)).ToUniversalTime(); //زمان انقضای توکن
 
-            var key = new SigningCredentials(new SymmetricSecurityKey(Encoding.UTF8.GetBytes(JWtValidToken.KeyFix)), SecurityAlgorithms.HmacSha256);
+            var signingCredentials = new SigningCredentials(new SymmetricSecurityKey(Encoding.UTF8.GetBytes(JWtValidToken.KeyFix)), SecurityAlgorithms.HmacSha256);
 
             var jwtToken = new JwtSecurityToken("Https://issuer.example", "Example Software Co"
                 , ClaimInit
-                , DateTime.UtcNow.AddMinutes(-5), expir, key);
+                , DateTime.UtcNow.AddMinutes(-5), expir, signingCredentials);
 
             return new JwtSecurityTokenHandler().WriteToken(jwtToken);
         }
